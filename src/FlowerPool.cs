@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Pool of flowers.
+/// </summary>
+public class FlowerPool : ObjectPool<Flower>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a ledge as rock.
+/// </summary>
+public class Rock : Surface
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Pool of stars.
+/// </summary>
+public class StarPool : ObjectPool<Star>
+{
+}
