@@ -1,4 +1,4 @@
-using CalviLin.Game;
+using CalviLin;
 using Prime31.MessageKit;
 using UnityEngine;
 using UnityEngine.UI;

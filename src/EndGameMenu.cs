@@ -1,6 +1,6 @@
 using System.Collections;
 using DG.Tweening;
-using CalviLin.Game;
+using CalviLin;
 using Prime31.MessageKit;
 using UnityEngine;
 using UnityEngine.UI;

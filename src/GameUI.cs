@@ -1,5 +1,5 @@
 using System.Collections;
-using CalviLin.Game;
+using CalviLin;
 using UnityEngine;
 
 public class GameUI : MonoBehaviour

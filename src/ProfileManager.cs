@@ -361,6 +361,14 @@ public class ProfileManager : MonoBehaviour
 				profileData.SubsequentDaysPlayed = 1;
 			}
 		}
+
+		// A played tutorial round marks the tutorial played, saved below, and clears the forced
+		// replay, as HUD does for the power-ups tutorial.
+		if (report.tutorial)
+		{
+			SetTutorialPlayed();
+			Game.Settings.ForceTutorial = false;
+		}
 		
 		Save();
 

@@ -1,0 +1,12 @@
+/// <summary>
+/// Phases of a game, posted with GameStateChanged.
+/// </summary>
+public enum GameState
+{
+	Stopped,
+	Prepared,
+	Running,
+	Paused,
+	Killed,
+	Ended
+}

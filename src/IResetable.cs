@@ -1,0 +1,7 @@
+/// <summary>
+/// An object that can be put back into its starting state.
+/// </summary>
+public interface IResetable
+{
+	void Reset();
+}

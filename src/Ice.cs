@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a ledge as ice.
+/// </summary>
+public class Ice : Surface
+{
+}
