@@ -44,6 +44,8 @@ namespace DG.Tweening
 	{
 		private static readonly List<Tweener> tweens = new List<Tweener>();
 
+		internal static void Reset() => tweens.Clear();
+
 		/// <summary>Tweens a value through a getter and a setter.</summary>
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
 		{

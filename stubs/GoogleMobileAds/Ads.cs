@@ -67,7 +67,11 @@ namespace GoogleMobileAds.Api
 	/// <summary>The one rewarded-video player; it is used up once shown.</summary>
 	public class RewardBasedVideoAd
 	{
-		public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+		static RewardBasedVideoAd instance;
+
+		public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
+
+		internal static void Reset() => instance = null;
 		string adUnitId;
 
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;

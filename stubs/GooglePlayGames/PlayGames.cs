@@ -26,6 +26,8 @@ namespace GooglePlayGames
 
 		public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
 
+		internal static void Reset() => instance = null;
+
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
 			Instance.config = configuration;

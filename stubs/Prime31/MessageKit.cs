@@ -31,6 +31,11 @@ namespace Prime31.MessageKit
 	/// <summary>A list of handlers per message type.</summary>
 	class Observers<D> : Dictionary<int, List<D>>
 	{
+		public Observers()
+		{
+			Tables.all.Add(Clear);
+		}
+
 		public void Add(int type, D handler)
 		{
 			if (!TryGetValue(type, out var list))
@@ -52,5 +57,11 @@ namespace Prime31.MessageKit
 					if (list.Contains(handler))
 						call(handler);
 		}
+	}
+
+	/// <summary>The clear of every observers table, so the host's reset can empty them all.</summary>
+	internal static class Tables
+	{
+		internal static readonly List<Action> all = new List<Action>();
 	}
 }

@@ -30,6 +30,13 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Random.InitState(0);
+			Prime31.MessageKit.Tables.all.ForEach(clear => clear());
+			DG.Tweening.DOTween.Reset();
+			Physics2D.Reset();
+			GooglePlayGames.PlayGamesPlatform.Reset();
+			Social.Reset();
+			GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
+			Purchasing.UnityPurchasing.Reset();
 			MonoBehaviour.fresh = false;
 			quit = false;
 			PlayerPrefs.Flush();

@@ -223,6 +223,8 @@ namespace UnityEngine
 		/// <summary>Trigger pairs that overlapped at the last step.</summary>
 		private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
+		internal static void Reset() => touching.Clear();
+
 		/// <summary>A collider's world bounds (and circle radius, r, or -1 for a box) for one step.</summary>
 		internal sealed class Shape
 		{

@@ -88,6 +88,12 @@ namespace UnityEngine.Purchasing
 		static readonly Dictionary<string, string> owned = new Dictionary<string, string>();
 		static int transactions;
 
+		internal static void Reset()
+		{
+			owned.Clear();
+			StandardPurchasingModule.Pay = false;
+		}
+
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			if (builder.products.Count == 0)

@@ -10,6 +10,8 @@ namespace UnityEngine
 		static ISocialPlatform active;
 
 		/// <summary>The platform set by PlayGamesPlatform.Activate; before that, the Play Games one is the only there is.</summary>
+		internal static void Reset() => active = null;
+
 		public static ISocialPlatform Active
 		{
 			get => active ??= GooglePlayGames.PlayGamesPlatform.Instance;
