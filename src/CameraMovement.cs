@@ -166,6 +166,9 @@ public class CameraMovement : MonoBehaviour
 		bool value = gameState == GameState.Running || gameState == GameState.Prepared;
 		if (value)
 			target = Game.Player.Rigidbody2D;
+		// A new round starts with the camera back on the player, which a restart puts below it.
+		if (gameState == GameState.Prepared)
+			rb2D.position = new Vector2(rb2D.position.x, target.position.y - distanceFromBottom + halfHeight);
 		Active = value;
 	}
 

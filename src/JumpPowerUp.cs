@@ -75,11 +75,11 @@ public class JumpPowerUp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called on each jump; only a prepared power jump that is not yet flying takes off.
+	/// Called on each jump; only a prepared power jump of an enabled power-up, not yet flying, takes off.
 	/// </summary>
 	public void TakeOff()
 	{
-		if (!active || Flying)
+		if (!enabled || !active || Flying)
 		{
 			return;
 		}

@@ -80,6 +80,9 @@ public class Player : PlayerBase, IKillable, IStandable
 			return;
 		}
 
+		// A level loaded above waits to be let in, and nothing else lets it in during play.
+		Game.Level.CanActivateLevel();
+
 		float height = Rigidbody2D.position.y + Shift - startPosition.y;
 
 		if (height > Game.Round.Height)

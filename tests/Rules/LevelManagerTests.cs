@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using CalviLin;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+	public class LevelManagerTests : Engine
+	{
+		private static void AssertStacked(List<Level> levels)
+		{
+			for (int i = 1; i < levels.Count; i++)
+			{
+				Assert.Equal(levels[i - 1].end.position, levels[i].transform.position);
+			}
+		}
+
+		[Fact]
+		public void LevelsRegisterStackedAndTheOldestGoesBeyondTheMaximum()
+		{
+			PrepareRound();
+			LevelManager manager = Game.Level;
+			Assert.Equal(3, manager.Levels.Count);
+			Assert.Equal(3, manager.History.Count);
+			Assert.Equal(Vector3.zero, manager.Levels[0].transform.position);
+			AssertStacked(manager.Levels);
+			Assert.Same(manager.Levels[0], manager.CurrentLevel);
+
+			// The player held high above the first level: the camera follows and levels load above it.
+			Level first = manager.Levels[0];
+			Rigidbody2D player = Game.Player.Rigidbody2D;
+			Game.Controller.StartGame();
+			player.isKinematic = true;
+			player.position = new Vector2(0, first.end.position.y + 40);
+			player.velocity = Vector2.zero;
+			Until(() => manager.History.Count >= 5);
+			Host.Wait(1);
+			Assert.Equal(4, manager.Levels.Count);
+			Assert.DoesNotContain(first, manager.Levels);
+			Assert.False(first);
+			AssertStacked(manager.Levels);
+			Assert.Equal(1 + manager.Levels.Count, SceneManager.sceneCount);
+		}
+	}
+}
