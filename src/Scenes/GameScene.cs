@@ -27,6 +27,7 @@ public static class GameScene
 		floor.layer = PlayerPrefab.RockLayer;
 		floor.transform.position = new Vector3(0, -0.5f, 0);
 		floor.AddComponent<BoxCollider2D>().size = new Vector2(9, 1);
+		// Just above the top, so the player standing on it is in this trigger.
 		BoxCollider2D feet = floor.AddComponent<BoxCollider2D>();
 		feet.isTrigger = true;
 		feet.offset = new Vector2(0, 0.35f);

@@ -7,10 +7,11 @@ using UnityEngine.SceneManagement;
 /// The levels list and one scene per level. A level is rows of ledges 2.5 apart, alternately on
 /// the right and the left side of the cave (row 1 on the right), each reaching past the camera
 /// wall, so alternating jumps climb it; an even number of rows keeps the next level in step. Rows:
-/// 'r' rock; 'f' falling rocks; 'i' ice with a rock step beside it at the same height, which the
-/// weaker ice jump reaches; the next row starts further out, so the jump from the step (the same
-/// way) clears it, and a shelf above the step sends a jump back the other way onto the step. Stars and flowers wait halfway up the jumps. No level is reflectable: a mirrored
-/// level would put its first ledge right above the last ledge of the level below.
+/// 'r' rock; 'f' falling rocks; 'i' ice beside a rock step at the same height, which the weaker
+/// ice jump reaches; the jump from the step goes on the same way to the next row, set further
+/// out, and a shelf above the step sends a jump the other way back onto the step. Stars and
+/// flowers wait halfway up the jumps. No level is reflectable: mirrored, its first ledge would be
+/// right above the last ledge of the level below.
 /// </summary>
 public static class LevelScenes
 {
@@ -121,14 +122,13 @@ public static class LevelScenes
 	/// <summary>
 	/// A ledge from one x to another whose top is at the given height, on the layer of its surface.
 	/// </summary>
-	private static GameObject Ledge<T>(Transform level, float from, float to, float top) where T : Surface
+	private static void Ledge<T>(Transform level, float from, float to, float top) where T : Surface
 	{
 		GameObject ledge = SceneKit.Node(typeof(T).Name, level);
 		ledge.layer = typeof(T) == typeof(Ice) ? PlayerPrefab.IceLayer : PlayerPrefab.RockLayer;
 		ledge.transform.localPosition = new Vector3((from + to) / 2, top - Thick / 2, 0);
 		ledge.AddComponent<BoxCollider2D>().size = new Vector2(Mathf.Abs(to - from), Thick);
 		ledge.AddComponent<T>();
-		return ledge;
 	}
 
 	/// <summary>

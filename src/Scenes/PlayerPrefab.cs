@@ -23,9 +23,10 @@ public static class PlayerPrefab
 	}
 
 	/// <summary>
-	/// A jump of (8, 12) under gravity scale 2 rises 3.7 and crosses the cave in 0.9 s: from a ledge
-	/// on one side it lands on the next, 2.5 higher on the other side, or on the way back from the
-	/// far camera wall. The start is where a left ledge would be, on the floor.
+	/// A jump of (9.6, 12) under gravity scale 2 rises 3.7 and crosses the cave in 0.8 s, reaching
+	/// the far camera wall above the next ledge, 2.5 higher on the other side, which it then drops
+	/// onto; off ice (60%) it rises 1.3 and goes 4 across. The start is where a left ledge would be,
+	/// on the floor.
 	/// </summary>
 	private static GameObject Build(int character)
 	{
@@ -64,7 +65,7 @@ public static class PlayerPrefab
 			.Set("iceJumpAudioClips", new[] { SceneKit.Clip("IceJump1"), SceneKit.Clip("IceJump2") })
 			.Set("rockJumpAudioSource", SceneKit.Add<AudioSource>("RockJumpSound", player.transform))
 			.Set("iceJumpAudioSource", SceneKit.Add<AudioSource>("IceJumpSound", player.transform));
-		player.AddComponent<JumpPowerUp>().Set("height", 60f).Set("speed", 20f).Set("brakeDistance", 10f);
+		player.AddComponent<JumpPowerUp>().Set("height", 350f).Set("speed", 40f).Set("brakeDistance", 20f);
 		player.AddComponent<Player>().particlesCollector = collector;
 		return player;
 	}
