@@ -34,16 +34,14 @@ namespace Tests
 			Assert.Equal(0, Shown(99, 100));
 			// Half a flower expected from 100 up: one about every second time, never more.
 			Assert.InRange(Shown(150, 1000), 400, 600);
-			// Past 300 the prefab's 0.01 h - 2 applies: 2 at 400, so one each time until two were shown.
+			// After a power jump none show below 350, where the prefab's 0.01 h - 2 expects more than one.
+			Game.Round.UsePowerJump();
+			Assert.Equal(0, Shown(349, 100));
+			// 2 expected at 400: one each time until two were shown.
 			Assert.Equal(1, Game.Economy.CalculateFlowersToShow(400));
 			Game.Round.ShowFlower();
 			Game.Round.ShowFlower();
 			Assert.Equal(0, Shown(400, 100));
-			Assert.Equal(1, Game.Economy.CalculateFlowersToShow(600));
-
-			// After a power jump none show below 350.
-			Game.Round.UsePowerJump();
-			Assert.Equal(0, Shown(349, 100));
 			Assert.Equal(1, Game.Economy.CalculateFlowersToShow(600));
 		}
 

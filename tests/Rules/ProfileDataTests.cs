@@ -30,6 +30,7 @@ namespace Tests
 			var local = new ProfileData(3) { GamesPlayed = 2, Flowers = 10, BestScore = 300, AllTimeStars = 5, SubsequentDaysPlayed = 1, ItemBought = true };
 			local.AddScoreToHistory(300);
 			local.AddGamePlayedWithCharacter(0);
+			local.AvailableCharactes[2] = true;
 			var cloud = new ProfileData(3) { GamesPlayed = 5, Flowers = 3, BestScore = 200, AllTimeStars = 9, SubsequentDaysPlayed = 4, TutorialPlayed = true };
 			cloud.AddScoreToHistory(200);
 			cloud.AvailableCharactes[1] = true;
@@ -43,7 +44,7 @@ namespace Tests
 			Assert.Equal(300, local.BestScore);
 			Assert.Equal(9, local.AllTimeStars);
 			Assert.Equal(new[] { 1, 1, 0 }, local.GamesPlayedWithCharacter);
-			Assert.Equal(new[] { true, true, false }, local.AvailableCharactes);
+			Assert.Equal(new[] { true, true, true }, local.AvailableCharactes);
 			Assert.True(local.ItemBought && local.TutorialPlayed);
 			Assert.Equal(5, cloud.GamesPlayed);
 
