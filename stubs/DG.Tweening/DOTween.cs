@@ -239,21 +239,22 @@ namespace DG.Tweening
 	{
 		public static Tweener DOFade(this Graphic target, float endValue, float duration)
 		{
-			return DOTween.Make(target, () => target.color.a, a =>
-			{
-				Color c = target.color;
-				c.a = a;
-				target.color = c;
-			}, endValue, duration, Lerp);
+			return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
 		}
 
 		public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
 		{
-			return DOTween.Make(target, () => target.color.a, a =>
+			return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);
+		}
+
+		/// <summary>Tweens the alpha of a colour read and written through get and set.</summary>
+		private static Tweener FadeColor(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+		{
+			return DOTween.Make(target, () => get().a, a =>
 			{
-				Color c = target.color;
+				Color c = get();
 				c.a = a;
-				target.color = c;
+				set(c);
 			}, endValue, duration, Lerp);
 		}
 

@@ -260,14 +260,18 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Step(float dt)
 		{
-			var all = Shapes();
-			foreach (var e in Object.FindLive<AreaEffector2D>())
-				if (e.enabled)
-					e.Push(all);
+			var effectors = Object.FindLive<AreaEffector2D>();
+			if (effectors.Count > 0)
+			{
+				var before = Shapes();
+				foreach (var e in effectors)
+					if (e.enabled)
+						e.Push(before);
+			}
 			foreach (var b in Object.FindLive<Rigidbody2D>())
 				if (b.simulated)
 					b.Integrate(dt);
-			all = Shapes();
+			var all = Shapes();
 			foreach (var a in all)
 				Resolve(a, all);
 			Triggers(all);
