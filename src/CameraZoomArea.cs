@@ -12,8 +12,8 @@ public class CameraZoomArea : MonoBehaviour
 
 		public override void begin()
 		{
-			// Stores the width at entry so leaving the area restores it.
-			baseWidth = Game.Camera.Size.Width;
+			// The start width, so areas never widen on one another and leaving restores it.
+			baseWidth = Game.Camera.startWidth;
 		}
 
 		public override void update(float deltaTime)
@@ -66,6 +66,14 @@ public class CameraZoomArea : MonoBehaviour
 			else
 				stateMachine.changeState<EmptyState>();
 		}
+	}
+
+	/// <summary>
+	/// The area goes with its level, and the zoom ends with it.
+	/// </summary>
+	private void OnDestroy ()
+	{
+		stateMachine.changeState<EmptyState>();
 	}
 
 	private void Update ()

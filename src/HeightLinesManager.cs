@@ -62,6 +62,15 @@ public class HeightLinesManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shifts the lines down with the world, so they stay at their heights.
+	/// </summary>
+	public void MoveLines(float amount)
+	{
+		bestHeightLine.transform.position = bestHeightLine.transform.position.AddY(-amount);
+		lastHeightLine.transform.position = lastHeightLine.transform.position.AddY(-amount);
+	}
+
     public void HideLines()
     {
 		if (bestHeightLine != null) {

@@ -112,8 +112,9 @@ public class Level : MonoBehaviour
             return;
         }
 
-        // Depends on world height, so this must run after RegisterLevel has set the position.
-        int numFlowersToCreate = Game.Economy.CalculateFlowersToShow(transform.position.y);
+        // Depends on the true height, the world shifts included, so this must run after
+        // RegisterLevel has set the position.
+        int numFlowersToCreate = Game.Economy.CalculateFlowersToShow(transform.position.y + Game.Level.Positioner.MovedAmount);
         if (createAll)
         {
             numFlowersToCreate = flowerPositions.childCount;

@@ -27,7 +27,6 @@ public class LevelPositioner : MonoBehaviour
 
     public void Reset()
     {
-        MoveFloor(-MovedAmount);
         MovedAmount = 0;
         OffsetMaterials();
     }
@@ -52,6 +51,7 @@ public class LevelPositioner : MonoBehaviour
         MoveElements(amount);
         OffsetMaterials();
         MoveBackgroundLines(amount);
+        Game.Effects.HeightLines.MoveLines(amount);
     }
 
     private void MoveLevels(float amount)
@@ -67,20 +67,6 @@ public class LevelPositioner : MonoBehaviour
     {
         Game.Player.Rigidbody2D.position = Game.Player.Rigidbody2D.position.AddY(-amount);
         Game.Camera.Rigidbody2D.position = Game.Camera.Rigidbody2D.position.AddY(-amount);
-        MoveFloor(amount);
-    }
-
-    /// <summary>
-    /// The floor the round starts on is in no level, so it goes down with them here, or it would
-    /// stand where the player is put, and comes back up when a round starts.
-    /// </summary>
-    private void MoveFloor(float amount)
-    {
-        Floor floor = FindObjectOfType<Floor>();
-        if (floor != null)
-        {
-            floor.transform.position = floor.transform.position.AddY(-amount);
-        }
     }
 
     private void OffsetMaterials()

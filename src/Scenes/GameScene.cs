@@ -3,8 +3,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// The game scene: the camera with its kill zone and walls, the floor the player starts on, the
-/// game UI (HUD, pause, revive and end menus, pop-up, curtain) and the frame-rate display.
+/// The game scene: the camera with its kill zone and walls, the game UI (HUD, pause, revive and
+/// end menus, pop-up, curtain) and the frame-rate display.
 /// </summary>
 public static class GameScene
 {
@@ -22,17 +22,6 @@ public static class GameScene
 		zone.additionalWidth = 4;
 		Wall(camera, Direction.Horizontal.Left);
 		Wall(camera, Direction.Horizontal.Right);
-
-		GameObject floor = SceneKit.Node("Floor");
-		floor.layer = PlayerPrefab.RockLayer;
-		floor.transform.position = new Vector3(0, -0.5f, 0);
-		floor.AddComponent<BoxCollider2D>().size = new Vector2(9, 1);
-		// Just above the top, so the player standing on it is in this trigger.
-		BoxCollider2D feet = floor.AddComponent<BoxCollider2D>();
-		feet.isTrigger = true;
-		feet.offset = new Vector2(0, 0.35f);
-		feet.size = new Vector2(9, 0.5f);
-		floor.AddComponent<Floor>().additionalWidth = 4;
 
 		Canvas canvas = SceneKit.Canvas("GameUI");
 		GameUI gui = canvas.gameObject.AddComponent<GameUI>();

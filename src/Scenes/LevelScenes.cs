@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// ice jump reaches; the jump from the step goes on the same way to the next row, set further
 /// out, and a shelf above the step sends a jump the other way back onto the step. Stars and
 /// flowers wait halfway up the jumps. No level is reflectable: mirrored, its first ledge would be
-/// right above the last ledge of the level below.
+/// right above the last ledge of the level below. The levels a round starts with hold its floor.
 /// </summary>
 public static class LevelScenes
 {
@@ -24,10 +24,10 @@ public static class LevelScenes
 
 	private static readonly (string name, LevelInfo.Type type, int difficulty, string rows, Action<Transform> extras)[] levels =
 	{
-		("Tutorial1", LevelInfo.Type.Tutorial, 0, "rrrrrr", null),
+		("Tutorial1", LevelInfo.Type.Tutorial, 0, "rrrrrr", Floor),
 		("Tutorial2", LevelInfo.Type.Tutorial, 0, "rrirrf", null),
-		("Start1", LevelInfo.Type.Start, 0, "rrfrrrfr", null),
-		("Start2", LevelInfo.Type.Start, 0, "rrrfirrf", null),
+		("Start1", LevelInfo.Type.Start, 0, "rrfrrrfr", Floor),
+		("Start2", LevelInfo.Type.Start, 0, "rrrfirrf", Floor),
 		("Windy", LevelInfo.Type.Normal, 0, "rrfrrrrf", level => Wind(level, 3, 6)),
 		("Bats", LevelInfo.Type.Normal, 5, "rfrrrfrr", level => Bats(level, 4)),
 		("Rockfall", LevelInfo.Type.Normal, 10, "rrffrrff", null),
@@ -117,6 +117,23 @@ public static class LevelScenes
 		level.end = SceneKit.Node("End", root).transform;
 		level.end.localPosition = new Vector3(0, rows.Length * Row, 0);
 		extras?.Invoke(root);
+	}
+
+	/// <summary>
+	/// The floor a round starts on, below the level's first row, so it shifts and goes with it.
+	/// </summary>
+	private static void Floor(Transform level)
+	{
+		GameObject floor = SceneKit.Node("Floor", level);
+		floor.layer = PlayerPrefab.RockLayer;
+		floor.transform.localPosition = new Vector3(0, -0.5f, 0);
+		floor.AddComponent<BoxCollider2D>().size = new Vector2(9, 1);
+		// Just above the top, so the player standing on it is in this trigger.
+		BoxCollider2D feet = floor.AddComponent<BoxCollider2D>();
+		feet.isTrigger = true;
+		feet.offset = new Vector2(0, 0.35f);
+		feet.size = new Vector2(9, 0.5f);
+		floor.AddComponent<Floor>().additionalWidth = 4;
 	}
 
 	/// <summary>

@@ -78,12 +78,12 @@ namespace Tests
 
 		/// <summary>
 		/// Jumps towards the far side of the cave until the height reaches height, the round stops running or
-		/// 200 jumps were made.
+		/// 400 jumps were made.
 		/// </summary>
 		protected static string Climb(float height)
 		{
 			StringBuilder log = new StringBuilder(Jump(Game.Player.transform.position.x > 0));
-			for (int i = 0; i < 200 && Game.State == GameState.Running && Game.Round.Height < height; i++)
+			for (int i = 0; i < 400 && Game.State == GameState.Running && Game.Round.Height < height; i++)
 			{
 				log.Append(Jump(Game.Player.transform.position.x > 0));
 			}

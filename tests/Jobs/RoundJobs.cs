@@ -1,4 +1,6 @@
+using System.Reflection;
 using CalviLin;
+using Prime31.MessageKit;
 using UnityEngine;
 using Xunit;
 
@@ -153,20 +155,35 @@ namespace Tests
 
 		/// <summary>
 		/// Job 19: climbing loads new levels above and unloads old ones below; past the height limit the world
-		/// shifts down while the height keeps counting.
+		/// shifts down while the height keeps counting, flowers still show, zoom areas widen the view once and
+		/// give it back, and the best-height line and the floor go with the world.
 		/// </summary>
 		[Fact]
 		public void LevelsStreamAndTheWorldShifts()
 		{
 			Round();
+			float widest = 0;
+			MessageKit.addObserver(MessageType.CameraResized, () => widest = Mathf.Max(widest, Game.Camera.Size.Width));
 			string first = Screen()[0];
-			string entered = Climb(280);
+			string entered = Climb(700);
 			Assert.NotEqual(first, Screen()[0]);
 			Assert.DoesNotContain(first.Split(", ")[1], Screen()[0].Split(", ")[1..]);
 			Assert.Contains("LevelEntered", entered);
 			Assert.True(Game.Level.Positioner.MovedAmount > 0);
 			Assert.True(Game.Player.transform.position.y < 250);
-			Assert.True(Game.Round.Height >= 280);
+			Assert.True(Game.Round.Height >= 700);
+			Assert.True(Game.Round.FlowersShowed > 1);
+			Assert.InRange(widest, Game.Camera.startWidth * 1.2f - 0.01f, Game.Camera.startWidth * 1.2f + 0.01f);
+
+			Fall();
+			Run("click OnDecline", "wait 2", "click OnRestart", "wait 3");
+			Assert.Equal(Game.Camera.startWidth, Game.Camera.Size.Width);
+			Assert.InRange(Game.Player.transform.position.y, -0.5f, 1);
+			Assert.True(Shows("OnMagnetPowerUp"));
+			Climb(300);
+			GameObject best = (GameObject)typeof(HeightLinesManager).GetField("bestHeightLine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Effects.HeightLines);
+			Assert.True(Game.Level.Positioner.MovedAmount > 0);
+			Assert.Equal(Game.Profile.BestHeight, best.transform.position.y + Game.Level.Positioner.MovedAmount, 1);
 		}
 
 		/// <summary>
