@@ -38,7 +38,8 @@ public static class GamePrefab
 		root.AddComponent<Game>();
 		Transform t = root.transform;
 		GameObject heightLine = Line("BestHeightLine");
-		SceneKit.Add<GameController>("GameController", t).Set("usePlayerBot", false).Set("bestHeightLinePrefab", heightLine);
+		// The inspector's bot switch, read from the PLAYER_BOT setting.
+		SceneKit.Add<GameController>("GameController", t).Set("usePlayerBot", System.Environment.GetEnvironmentVariable("PLAYER_BOT") == "1").Set("bestHeightLinePrefab", heightLine);
 		BuildInput(t);
 		List<PlayerCharacterInfo> characters = Characters();
 		BuildLevel(t, characters);

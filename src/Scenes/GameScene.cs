@@ -113,13 +113,17 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// A power-up button with its price; shown by the HUD while the player stands on the floor.
+	/// A power-up button with its price, transparent until the HUD shows it while the player stands
+	/// on the floor. It stays active, so that PowerUpButton wakes and takes its colours and
+	/// CanvasGroup before the HUD first resets it.
 	/// </summary>
 	private static PowerUpButton PowerUp(Transform parent, UnityAction onClick, string price)
 	{
 		Button button = SceneKit.Button(parent, onClick);
-		return button.gameObject.AddComponent<PowerUpButton>().Set("priceText", SceneKit.Label(price, button.transform))
+		PowerUpButton powerUp = button.gameObject.AddComponent<PowerUpButton>().Set("priceText", SceneKit.Label(price, button.transform))
 			.Set("images", new[] { button.image }).Set("unavailableColor", Grey);
+		powerUp.GetComponent<CanvasGroup>().alpha = 0;
+		return powerUp;
 	}
 
 	private static TextFader Fader(GameObject parent, string name, string text)

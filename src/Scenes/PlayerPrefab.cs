@@ -46,8 +46,6 @@ public static class PlayerPrefab
 		movement.fallGravityMultiplier = 1.5f;
 		movement.shortJumpGravityMultiplier = 1.2f;
 		movement.longJumpGravityMultiplier = 1;
-		// Shorter than a frame, so a tap or a key let go on the next frame still jumps long.
-		movement.longJumpDelay = 0.01f;
 
 		CircleCollider2D collector = SceneKit.Add<CircleCollider2D>("Collector", player.transform);
 		collector.isTrigger = true;

@@ -163,15 +163,18 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The enabled components of type T on active objects, scene by scene in hierarchy order.</summary>
+		/// <summary>The enabled components of type T on active objects that no CanvasGroup hides, scene by scene in hierarchy order.</summary>
 		private static List<T> Visible<T>() where T : Behaviour
 		{
 			var found = new List<T>();
 			foreach (var scene in SceneManager.Shown())
 				foreach (GameObject root in SceneManager.Roots(scene))
-					found.AddRange(Array.FindAll(root.GetComponentsInChildren<T>(), c => c.enabled));
+					found.AddRange(Array.FindAll(root.GetComponentsInChildren<T>(), c => c.enabled && !FadedOut(c.transform)));
 			return found;
 		}
+
+		/// <summary>On or under an enabled CanvasGroup at alpha 0, which leaves nothing of it on the screen.</summary>
+		private static bool FadedOut(Transform t) => t is not null && (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled && group.alpha <= 0 || FadedOut(t.up));
 
 		/// <summary>Prints the loaded scenes, then every active Text and every active, interactable Button.</summary>
 		private static void Show()

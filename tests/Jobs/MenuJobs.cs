@@ -55,7 +55,7 @@ namespace Tests
 			Assert.Equal(1, blossom.localScale.x, 2);
 			Run("wait 2.5");
 			Assert.Equal(0, blossom.localScale.x);
-			Run("wait 2");
+			Run("wait 1.2");
 			Assert.Equal(new[] { "scenes: GameScene", "Tutorial1" }, Screen()[0].Split(", ")[0..2]);
 			Assert.True(Game.Round.Tutorial);
 			Assert.False(Shows("OnMagnetPowerUp"));

@@ -68,12 +68,12 @@ namespace Tests
 		protected static bool Shows(string button) => Array.IndexOf(Screen(), "button " + button) >= 0;
 
 		/// <summary>
-		/// A short jump to one side (the button held 0.1 s), then a second to land.
+		/// A long jump to one side (the button held 0.2 s), then most of a second to land.
 		/// </summary>
 		protected static string Jump(bool left)
 		{
 			string button = left ? "JumpLeft" : "JumpRight";
-			return Run("down " + button, "wait 0.1", "up " + button, "wait 0.9");
+			return Run("down " + button, "wait 0.2", "up " + button, "wait 0.8");
 		}
 
 		/// <summary>

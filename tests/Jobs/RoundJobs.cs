@@ -26,8 +26,11 @@ namespace Tests
 			Assert.Equal(GameState.Running, Game.State);
 			Assert.Equal(1, Game.Round.NumJumps);
 			Assert.True(Game.Player.transform.position.x > 1);
-			Run("tap 0.2 0.5", "wait 1");
+			float tapped = Game.Round.Height;
+			Jump(true);
 			Assert.True(Game.Player.transform.position.x < -1);
+			// A tap jumps short, a key held 0.2 s long: from the next row up it rises higher.
+			Assert.True(Game.Round.Height - 2.5f > tapped + 0.3f);
 
 			Climb(30);
 			Assert.True(Game.Round.StarsCollected > 0);
