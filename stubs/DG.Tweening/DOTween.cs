@@ -9,10 +9,10 @@ namespace DG.Tweening
 	/// <summary>A tween callback.</summary>
 	public delegate void TweenCallback();
 
-	/// <summary>Easing curves; Unset means the default, OutQuad.</summary>
+	/// <summary>Easing curves; a tween given none eases OutQuad.</summary>
 	public enum Ease
 	{
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, OutBack
+		Linear, InSine, OutSine, InOutSine, OutQuad
 	}
 
 	/// <summary>When tweens update; only the normal frame update here.</summary>
@@ -24,19 +24,13 @@ namespace DG.Tweening
 	/// <summary>Path shape; every path is followed as straight legs here.</summary>
 	public enum PathType
 	{
-		Linear, CatmullRom
+		CatmullRom
 	}
 
 	/// <summary>How a path orients its target (orientation is not applied here).</summary>
 	public enum PathMode
 	{
-		Ignore, Full3D, TopDown2D, Sidescroller2D
-	}
-
-	/// <summary>How a looping tween starts its next round.</summary>
-	public enum LoopType
-	{
-		Restart, Yoyo
+		Sidescroller2D
 	}
 
 	/// <summary>Runs the live tweens; the host's frame loop steps them.</summary>
@@ -106,12 +100,6 @@ namespace DG.Tweening
 				case Ease.InSine: return 1 - (float) Math.Cos(t * Math.PI / 2);
 				case Ease.OutSine: return (float) Math.Sin(t * Math.PI / 2);
 				case Ease.InOutSine: return (1 - (float) Math.Cos(t * Math.PI)) / 2;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * u * u;
-				case Ease.InCubic: return t * t * t;
-				case Ease.OutCubic: return 1 - u * u * u;
-				case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * u * u * u;
-				case Ease.OutBack: return 1 - u * u * (2.70158f * u - 1.70158f);
 				default: return 1 - u * u;
 			}
 		}
@@ -127,8 +115,7 @@ namespace DG.Tweening
 		internal bool active = true;
 		internal bool unscaled;
 		internal int loops = 1;
-		internal LoopType loopType;
-		internal Ease ease;
+		internal Ease ease = Ease.OutQuad;
 		private readonly float duration;
 		private float delay;
 		private float elapsed;
@@ -214,13 +201,13 @@ namespace DG.Tweening
 				elapsed -= duration;
 			}
 			float t = elapsed / duration;
-			Apply(DOTween.Evaluate(ease, loopType == LoopType.Yoyo && loopsDone % 2 == 1 ? 1 - t : t));
+			Apply(DOTween.Evaluate(ease, t));
 		}
 
-		/// <summary>Sets the end value exactly (the start again after an even number of yoyo rounds) and calls back.</summary>
+		/// <summary>Sets the end value exactly and calls back.</summary>
 		private void Complete()
 		{
-			Apply(loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0 ? 0 : 1);
+			Apply(1);
 			onComplete?.Invoke();
 		}
 
@@ -337,7 +324,6 @@ namespace DG.Tweening
 		public float duration = 1;
 		public Ease easeType = Ease.OutQuad;
 		public int loops = 1;
-		public LoopType loopType;
 		public bool relative;
 		public List<Vector3> wps = new List<Vector3>();
 
@@ -349,8 +335,7 @@ namespace DG.Tweening
 			DOTween.Add(new Tweener(this, duration, () => ShortcutExtensions.FollowPath(mover, points))
 			{
 				ease = easeType,
-				loops = loops,
-				loopType = loopType
+				loops = loops
 			});
 		}
 

@@ -1,6 +1,7 @@
-// Stand-in for the Google Play Games plugin: a local player, achievements, leaderboards, saved games in files.
+// Stand-in for the Google Play Games plugin: a local player, achievements and leaderboards kept in a file, saved games in files.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GooglePlayGames.BasicApi;
@@ -10,7 +11,10 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-	/// <summary>The game service: sign-in succeeds at once (no network); progress and scores kept in memory.</summary>
+	/// <summary>
+	/// The game service: sign-in succeeds at once (no network); progress and best scores are kept in a file under
+	/// persistentDataPath, read when the platform is made and written at each report.
+	/// </summary>
 	public class PlayGamesPlatform : ISocialPlatform
 	{
 		static PlayGamesPlatform instance;
@@ -22,6 +26,23 @@ namespace GooglePlayGames
 		PlayGamesPlatform()
 		{
 			SavedGame = new SavedGameClient(this);
+			if (File.Exists(StorePath))
+				foreach (string[] f in File.ReadAllLines(StorePath).Select(line => line.Split('\t')))
+				{
+					if (f[0] == "achievement")
+						achievements[f[1]] = new Achievement { id = f[1], percentCompleted = double.Parse(f[2], CultureInfo.InvariantCulture), lastReportedDate = new DateTime(long.Parse(f[3])) };
+					else
+						best[f[1]] = (long.Parse(f[2]), f[3]);
+				}
+		}
+
+		static string StorePath => Path.Combine(Application.persistentDataPath, "playgames.txt");
+
+		/// <summary>One tab-separated line an achievement (id, percent, date) and a best score (board, score, metadata).</summary>
+		void Store()
+		{
+			File.WriteAllLines(StorePath, achievements.Values.Select(a => string.Join("\t", "achievement", a.id, a.percentCompleted.ToString("R", CultureInfo.InvariantCulture), a.lastReportedDate.Ticks))
+				.Concat(best.Select(b => string.Join("\t", "score", b.Key, b.Value.score, b.Value.metadata))));
 		}
 
 		public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
@@ -59,6 +80,7 @@ namespace GooglePlayGames
 					achievements[achievementID] = a = new Achievement { id = achievementID };
 				a.percentCompleted = Math.Max(a.percentCompleted, progress);
 				a.lastReportedDate = DateTime.Now;
+				Store();
 			}
 			callback?.Invoke(user.authenticated);
 		}
@@ -72,7 +94,10 @@ namespace GooglePlayGames
 		public void ReportScore(long score, string board, string metadata, Action<bool> callback)
 		{
 			if (user.authenticated && (!best.TryGetValue(board, out var old) || score > old.score))
+			{
 				best[board] = (score, metadata);
+				Store();
+			}
 			callback?.Invoke(user.authenticated);
 		}
 

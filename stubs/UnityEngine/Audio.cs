@@ -71,11 +71,6 @@ namespace UnityEngine.Audio
 			values[name] = value;
 			return true;
 		}
-
-		public bool GetFloat(string name, out float value)
-		{
-			return values.TryGetValue(name, out value);
-		}
 	}
 
 	/// <summary>A stored mixer state, made by the scene code for its mixer.</summary>

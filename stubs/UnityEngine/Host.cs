@@ -1,8 +1,10 @@
 // Stand-in for the Unity player: the frame loop on a simulated 60 frames/s clock and the typed commands that stand in for the touchscreen.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -53,12 +55,18 @@ namespace UnityEngine
 		/// <summary>Runs the given seconds of unscaled time, 60 frames a second.</summary>
 		public static void Wait(float seconds) => Frames((int)Math.Round(seconds * 60));
 
-		/// <summary>Carries out every command line until quit or the end of input, then writes the PlayerPrefs.</summary>
+		/// <summary>
+		/// Carries out every command line until quit or the end of input, then, as a phone runs on after the last
+		/// touch, runs frames for half a second of real time, so that a save under way (encrypted on a worker thread,
+		/// written on a later frame) lands; then writes the PlayerPrefs.
+		/// </summary>
 		public static void Run(TextReader input)
 		{
 			string line;
 			while (!quit && (line = input.ReadLine()) != null)
 				Execute(line);
+			for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 500; Thread.Sleep(1000 / 60))
+				Frame();
 			PlayerPrefs.Flush();
 		}
 

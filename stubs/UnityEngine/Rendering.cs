@@ -28,15 +28,6 @@ namespace UnityEngine
 			name = shader != null ? shader.name : "";
 		}
 
-		/// <summary>A copy of source with its properties.</summary>
-		public Material(Material source)
-		{
-			shader = source.shader;
-			name = source.name;
-			colors = new Dictionary<string, Color>(source.colors);
-			floats = new Dictionary<string, float>(source.floats);
-		}
-
 		/// <summary>The main colour, the "_Color" property.</summary>
 		public Color color
 		{
@@ -58,11 +49,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value)
 		{
 			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			return floats.TryGetValue(name, out float value) ? value : 0;
 		}
 	}
 
@@ -100,11 +86,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		private Vector3[] points = new Vector3[0];
-
-		public Vector3[] vertices
-		{
-			get { return (Vector3[]) points.Clone(); }
-		}
 
 		public void SetVertices(List<Vector3> inVertices)
 		{
@@ -216,11 +197,6 @@ namespace UnityEngine
 			get { return new TriggerModule { system = this }; }
 		}
 
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
-
 		public void Play()
 		{
 			playing = true;
@@ -276,12 +252,6 @@ namespace UnityEngine
 			{
 				boolValues[index] = value;
 			}
-		}
-
-		public bool GetBool(int id)
-		{
-			int index = boolIds.IndexOf(id);
-			return index >= 0 && boolValues[index];
 		}
 
 		/// <summary>Starts the events added for this trigger.</summary>

@@ -71,13 +71,10 @@ namespace UnityEngine.UI
 		public Sprite sprite { get; set; }
 	}
 
-	/// <summary>The sprites a selectable shows in its highlighted, pressed and disabled states.</summary>
+	/// <summary>The sprites a selectable shows in its highlighted, pressed and disabled states; none is drawn here.</summary>
 	[Serializable]
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite;
-		public Sprite pressedSprite;
-		public Sprite disabledSprite;
 	}
 
 	/// <summary>Base of the interactive UI elements.</summary>
