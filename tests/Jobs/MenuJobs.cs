@@ -168,8 +168,10 @@ namespace Tests
 			Assert.False(Game.Social.LoggedIn);
 
 			string shown = Run("click OnAchievements");
-			Assert.True(shown.IndexOf("signed in") < shown.IndexOf("[social] achievements UI"));
-			Assert.Contains("[social] leaderboard UI leaderboard_best_score", Run("click OnLeaderboard"));
+			Assert.InRange(shown.IndexOf("[social] signed in"), 0, shown.IndexOf("[social] achievements UI"));
+			Game.Social.LogOut();
+			shown = Run("click OnLeaderboard");
+			Assert.InRange(shown.IndexOf("[social] signed in"), 0, shown.IndexOf("[social] leaderboard UI leaderboard_best_score"));
 			Run("wait 1", "click OnMainMenu", "wait 1");
 			Assert.Equal("MainMenuScene", Scene());
 		}

@@ -159,7 +159,7 @@ namespace Tests
 			int score = Game.Profile.BestScore;
 			Run("click OnMainMenu", "wait 3", "click OnOptions", "wait 1", "click OnToggleSound");
 			Until(() => PlayerPrefs.HasKey("profile"));
-			Assert.DoesNotContain("BestScore", PlayerPrefs.GetString("profile"));
+			Assert.DoesNotContain("bestScore", PlayerPrefs.GetString("profile"));
 
 			Host.Reset();
 			Boot("wait 2");

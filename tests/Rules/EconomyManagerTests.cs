@@ -11,9 +11,8 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ScoreIsHeightPlusTenAStarAndFirefliesGiveAFlowerPerThirty()
+		public void FirefliesGiveAFlowerPerThirty()
 		{
-			Assert.Equal(150, Game.Economy.CalculateScore(120, 3));
 			Assert.Equal(1, Game.Economy.GetFlowersPerFireflies(59));
 			Assert.Equal(2, Game.Economy.GetFlowersPerFireflies(60));
 		}

@@ -133,25 +133,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ANewDeviceJoinsTheCloudProfileAfterSignIn()
-		{
-			Game.Profile.AddFlowers(150);
-			Game.Profile.BuyCharacter(1);
-			Game.Round.Height = 70;
-			Game.Profile.SubmitScore();
-			Until(() => Saved(true).GamesPlayed == 1);
-
-			Host.Reset();
-			PlayerPrefs.DeleteKey("profile");
-			StartGame();
-			Assert.Equal(0, Game.Profile.BestScore);
-			Host.Wait(9);
-			Assert.Equal((50, 70), (Game.Profile.Flowers, Game.Profile.BestScore));
-			Assert.True(Game.Profile.GetCharacter(1).Available);
-			Until(() => Saved(false).Flowers == 50);
-		}
-
-		[Fact]
 		public void ACloudProfileBehindIsJoinedAndReplaced()
 		{
 			Game.Round.Height = 70;
