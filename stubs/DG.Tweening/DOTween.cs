@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): tweens that progress with the frame clock, with eases, delays, loops and callbacks.
+// Stand-in for DOTween (DG.Tweening): tweens that progress with the frame clock, with eases, delays and callbacks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,7 +43,7 @@ namespace DG.Tweening
 		/// <summary>Tweens a value through a getter and a setter.</summary>
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
 		{
-			return Make(null, getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p);
+			return Make(null, getter, setter, endValue, duration, ShortcutExtensions.Lerp);
 		}
 
 		internal static Tweener Make<T>(object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp)
@@ -114,12 +114,10 @@ namespace DG.Tweening
 		internal object target;
 		internal bool active = true;
 		internal bool unscaled;
-		internal int loops = 1;
 		internal Ease ease = Ease.OutQuad;
 		private readonly float duration;
 		private float delay;
 		private float elapsed;
-		private int loopsDone;
 		private TweenCallback onComplete;
 		private Func<Action<float>> startup;
 		private Action<float> apply;
@@ -183,25 +181,13 @@ namespace DG.Tweening
 				dt = -delay;
 			}
 			elapsed += dt;
-			if (duration <= 0)
+			if (elapsed >= duration)
 			{
 				active = false;
 				Complete();
 				return;
 			}
-			while (elapsed >= duration)
-			{
-				if (loops >= 0 && loopsDone + 1 >= loops)
-				{
-					active = false;
-					Complete();
-					return;
-				}
-				loopsDone++;
-				elapsed -= duration;
-			}
-			float t = elapsed / duration;
-			Apply(DOTween.Evaluate(ease, t));
+			Apply(DOTween.Evaluate(ease, elapsed / duration));
 		}
 
 		/// <summary>Sets the end value exactly and calls back.</summary>
@@ -262,8 +248,7 @@ namespace DG.Tweening
 
 		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
 		{
-			return DOTween.Make(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration,
-				(a, b, p) => a + (b - a) * p);
+			return DOTween.Make(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, Vector2.Lerp);
 		}
 
 		/// <summary>Moves the world position from where it is through the waypoints at even speed.</summary>
@@ -274,7 +259,7 @@ namespace DG.Tweening
 		}
 
 		/// <summary>Setter of path progress: from the current position through the waypoints, by distance.</summary>
-		internal static Action<float> FollowPath(Transform target, Vector3[] waypoints)
+		private static Action<float> FollowPath(Transform target, Vector3[] waypoints)
 		{
 			var points = new List<Vector3> { target.position };
 			points.AddRange(waypoints);
@@ -303,7 +288,7 @@ namespace DG.Tweening
 			};
 		}
 
-		private static float Lerp(float a, float b, float p)
+		internal static float Lerp(float a, float b, float p)
 		{
 			return a + (b - a) * p;
 		}
@@ -314,32 +299,10 @@ namespace DG.Tweening
 		}
 	}
 
-	/// <summary>
-	/// A path animation set up on an object (the editor's path component): on Start it moves the object through
-	/// the waypoints wps (offsets from its start position when relative) over duration, with its ease and loops
-	/// (-1: forever).
-	/// </summary>
+	/// <summary>The editor's path component; the scene code gives no object one, so it holds only DOKill.</summary>
 	public class DOTweenPath : MonoBehaviour
 	{
-		public float duration = 1;
-		public Ease easeType = Ease.OutQuad;
-		public int loops = 1;
-		public bool relative;
-		public List<Vector3> wps = new List<Vector3>();
-
-		private void Start()
-		{
-			Vector3 origin = transform.position;
-			Vector3[] points = wps.ConvertAll(p => relative ? origin + p : p).ToArray();
-			Transform mover = transform;
-			DOTween.Add(new Tweener(this, duration, () => ShortcutExtensions.FollowPath(mover, points))
-			{
-				ease = easeType,
-				loops = loops
-			});
-		}
-
-		/// <summary>Stops the path tween where it is.</summary>
+		/// <summary>Stops the tweens of this component.</summary>
 		public void DOKill()
 		{
 			DOTween.Kill(this);

@@ -1,5 +1,4 @@
-// Stand-in for Unity's audio (AudioSource, AudioClip, UnityEngine.Audio mixer and snapshots): values kept, nothing heard.
-using System.Collections.Generic;
+// Stand-in for Unity's audio (AudioSource, AudioClip, UnityEngine.Audio mixer and snapshots): source values kept, nothing heard.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -58,17 +57,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-	/// <summary>A mixer: exposed float parameters are kept; the snapshot last transitioned to is current.</summary>
+	/// <summary>A mixer: the sound it shapes is not played here, so its parameters and snapshots change nothing.</summary>
 	public class AudioMixer : Object
 	{
-		private readonly Dictionary<string, float> values = new Dictionary<string, float>();
-
-		/// <summary>The snapshot last given TransitionTo.</summary>
-		public AudioMixerSnapshot currentSnapshot { get; internal set; }
-
 		public bool SetFloat(string name, float value)
 		{
-			values[name] = value;
 			return true;
 		}
 	}
@@ -76,18 +69,14 @@ namespace UnityEngine.Audio
 	/// <summary>A stored mixer state, made by the scene code for its mixer.</summary>
 	public class AudioMixerSnapshot : Object
 	{
-		public AudioMixer audioMixer { get; }
-
 		public AudioMixerSnapshot(AudioMixer mixer, string name)
 		{
-			audioMixer = mixer;
 			this.name = name;
 		}
 
-		/// <summary>Makes this the mixer's current snapshot (the blend time is not simulated).</summary>
+		/// <summary>The blend to this state is not simulated.</summary>
 		public void TransitionTo(float timeToReach)
 		{
-			audioMixer.currentSnapshot = this;
 		}
 	}
 }

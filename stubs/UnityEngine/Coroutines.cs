@@ -97,8 +97,7 @@ namespace UnityEngine
 		/// <summary>Ends the coroutine; those waiting for it go on at once.</summary>
 		private void Finish()
 		{
-			done = true;
-			running.Remove(this);
+			Stop();
 			waiters.ForEach(w => w.Resume());
 		}
 

@@ -10,27 +10,15 @@ namespace UnityEngine.EventSystems
 	{
 	}
 
-	/// <summary>Only a type here: pointer events are fed by the host's typed commands.</summary>
-	public class EventSystem : UIBehaviour
-	{
-	}
-
 	/// <summary>Data passed to an event trigger's callbacks.</summary>
 	public class BaseEventData
 	{
-		public BaseEventData(EventSystem eventSystem)
-		{
-		}
 	}
 
 	/// <summary>A pointer event; position is in screen pixels.</summary>
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position { get; set; }
-
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-		}
 	}
 
 	/// <summary>The pointer events an EventTrigger entry can answer.</summary>

@@ -33,7 +33,7 @@ namespace UnityEngine
 			this.name = name;
 			home = SceneManager.Current;
 			all.Add(this);
-			transform = Array.IndexOf(types, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
+			transform = new Transform();
 			transform.gameObject = this;
 			components.Add(transform);
 			Array.ForEach(types, t => AddComponent(t));
@@ -68,17 +68,7 @@ namespace UnityEngine
 		internal bool IsAsset => Root.asset;
 
 		/// <summary>Active in the hierarchy, not destroyed and not part of an asset.</summary>
-		internal bool IsLive
-		{
-			get
-			{
-				Transform t = transform;
-				for (; t.up is not null; t = t.up)
-					if (!t.gameObject.selfActive)
-						return false;
-				return t.gameObject.selfActive && !t.gameObject.asset && !destroyed;
-			}
-		}
+		internal bool IsLive => activeInHierarchy && !IsAsset && !destroyed;
 
 		public void SetActive(bool value)
 		{
@@ -128,7 +118,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		private static T First<T>(List<T> found) => found.Count > 0 ? found[0] : default;
+		internal static T First<T>(List<T> found) => found.Count > 0 ? found[0] : default;
 
 		public T GetComponent<T>() => First(Of<T>(new[] { this }));
 		public T[] GetComponents<T>() => Of<T>(new[] { this }).ToArray();

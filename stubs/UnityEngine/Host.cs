@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -187,7 +188,7 @@ namespace UnityEngine
 		/// <summary>Prints the loaded scenes, then every active Text and every active, interactable Button.</summary>
 		private static void Show()
 		{
-			Console.Out.WriteLine("scenes: " + string.Join(", ", SceneManager.Shown().ConvertAll(s => s.name).GetRange(0, SceneManager.sceneCount)));
+			Console.Out.WriteLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
 			foreach (Text text in Visible<Text>())
 			{
 				Console.Out.WriteLine($"text {text.gameObject.name}: {(text.text ?? "").Replace("\n", "\\n")}");
@@ -233,7 +234,7 @@ namespace UnityEngine
 			{
 				if (entry.eventID == type)
 				{
-					Guard(() => entry.callback.Invoke(new PointerEventData(null) { position = at }));
+					Guard(() => entry.callback.Invoke(new PointerEventData { position = at }));
 				}
 			}
 		}

@@ -47,11 +47,7 @@ namespace UnityEngine
 				go.Root.home = SceneManagement.SceneManager.Kept;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			var found = FindLive<T>();
-			return found.Count > 0 ? found[0] : null;
-		}
+		public static T FindObjectOfType<T>() where T : Object => GameObject.First(FindLive<T>());
 
 		/// <summary>Every component assignable to T on a live GameObject (active, not an asset), in creation order.</summary>
 		internal static List<T> FindLive<T>() => GameObject.Of<T>(GameObject.all.FindAll(g => g.IsLive));

@@ -157,9 +157,7 @@ namespace UnityEngine
 		internal override Physics2D.Shape Shape(Vector2 c, Vector2 s)
 		{
 			float r = radius * MathF.Max(MathF.Abs(s.x), MathF.Abs(s.y));
-			var shape = Physics2D.Shape.Box(c, r, r);
-			shape.r = r;
-			return shape;
+			return Physics2D.Shape.Circle(c, r);
 		}
 	}
 
@@ -238,6 +236,13 @@ namespace UnityEngine
 				return new Shape { min = new Vector2(c.x - hx, c.y - hy), max = new Vector2(c.x + hx, c.y + hy) };
 			}
 
+			public static Shape Circle(Vector2 c, float r)
+			{
+				var shape = Box(c, r, r);
+				shape.r = r;
+				return shape;
+			}
+
 			public float X => (min.x + max.x) * 0.5f;
 			public float Y => (min.y + max.y) * 0.5f;
 		}
@@ -245,8 +250,7 @@ namespace UnityEngine
 		/// <summary>Fills results with the colliders on layerMask's layers touching the circle; returns their count.</summary>
 		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
 		{
-			var q = Shape.Box(point, radius, radius);
-			q.r = radius;
+			var q = Shape.Circle(point, radius);
 			int n = 0;
 			foreach (var s in Shapes())
 				if (n < results.Length && (layerMask & (1 << s.col.gameObject.layer)) != 0 && Overlap(q, s, 0f))

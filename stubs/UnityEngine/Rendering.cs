@@ -14,17 +14,13 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A material: named colour and float properties are kept.</summary>
+	/// <summary>A material: named colours are kept; float properties change nothing drawn here.</summary>
 	public class Material : Object
 	{
 		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
-		public Shader shader { get; }
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 			name = shader != null ? shader.name : "";
 		}
 
@@ -48,7 +44,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value)
 		{
-			floats[name] = value;
 		}
 	}
 
@@ -82,14 +77,11 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
-	/// <summary>Mesh data; only the vertices are kept.</summary>
+	/// <summary>Mesh data, which only a renderer would read.</summary>
 	public class Mesh : Object
 	{
-		private Vector3[] points = new Vector3[0];
-
 		public void SetVertices(List<Vector3> inVertices)
 		{
-			points = inVertices.ToArray();
 		}
 	}
 
@@ -105,16 +97,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A particle effect: no particles are simulated; playing state and module values are kept. Modules are
+	/// A particle effect: no particles are simulated; module values are kept. Modules are
 	/// views onto the system, as in Unity, so setting a module's property changes the system.
 	/// </summary>
 	public class ParticleSystem : Component
 	{
-		private bool playing;
 		private MinMaxCurve emissionRate = 10;
 		private Vector3 shapeScale = Vector3.one;
 		private MinMaxCurve velocityX;
-		private List<Component> triggerColliders = new List<Component>();
 
 		/// <summary>A constant or a random value between two constants.</summary>
 		public struct MinMaxCurve
@@ -164,16 +154,9 @@ namespace UnityEngine
 		/// <summary>The colliders whose volumes trigger particle callbacks.</summary>
 		public struct TriggerModule
 		{
-			internal ParticleSystem system;
-
+			/// <summary>No particles, so nothing to trigger.</summary>
 			public void SetCollider(int index, Component collider)
 			{
-				List<Component> list = system.triggerColliders;
-				while (list.Count <= index)
-				{
-					list.Add(null);
-				}
-				list[index] = collider;
 			}
 		}
 
@@ -194,22 +177,20 @@ namespace UnityEngine
 
 		public TriggerModule trigger
 		{
-			get { return new TriggerModule { system = this }; }
+			get { return new TriggerModule(); }
 		}
 
 		public void Play()
 		{
-			playing = true;
 		}
 
 		public void Stop()
 		{
-			playing = false;
 		}
 	}
 
 	/// <summary>
-	/// Keeps parameters and stands in for animation clips' events: the scene code adds timed events for a
+	/// Stands in for animation clips' events: the scene code adds timed events for a
 	/// trigger with AddEvent; SetTrigger then sends each event's function to the object's behaviours once its
 	/// time has passed in scaled game time, as an animation clip's events do.
 	/// </summary>
@@ -226,8 +207,6 @@ namespace UnityEngine
 		private List<TimedEvent> events = new List<TimedEvent>();
 		/// <summary>Events under way: their function and the time left, soonest first.</summary>
 		private List<TimedEvent> pending = new List<TimedEvent>();
-		private List<int> boolIds = new List<int>();
-		private List<bool> boolValues = new List<bool>();
 
 		/// <summary>A stable id for a parameter name (FNV-1a).</summary>
 		public static int StringToHash(string name)
@@ -240,18 +219,9 @@ namespace UnityEngine
 			return (int) hash;
 		}
 
+		/// <summary>Only animation clips would read the parameters, and there are none.</summary>
 		public void SetBool(int id, bool value)
 		{
-			int index = boolIds.IndexOf(id);
-			if (index < 0)
-			{
-				boolIds.Add(id);
-				boolValues.Add(value);
-			}
-			else
-			{
-				boolValues[index] = value;
-			}
 		}
 
 		/// <summary>Starts the events added for this trigger.</summary>
@@ -295,7 +265,7 @@ namespace UnityEngine
 				animator.pending.RemoveAll(due.Contains);
 				foreach (TimedEvent run in due)
 				{
-					if (animator != null && animator.gameObject.activeInHierarchy)
+					if (animator != null)
 					{
 						animator.gameObject.SendToBehaviours(run.function, null);
 					}

@@ -106,7 +106,6 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Stationary,
 		Ended,
 		Canceled
 	}
@@ -173,7 +172,6 @@ namespace UnityEngine
 			pressed.Clear();
 			released.Clear();
 			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
-			Phase(TouchPhase.Stationary);
 			if (changes.Count > 0)
 				changes.Dequeue()();
 		}
