@@ -28,11 +28,6 @@ public class GameCamera : MonoBehaviour
 		Size = GetComponent<CameraSize>();
 		Rigidbody2D = GetComponent<Rigidbody2D>();
 
-		if (background == null)
-		{
-			background = GetComponentInChildren<Background>();
-		}
-
 		// CameraSize, a required component, was awake first and has its Camera.
 		Size.Width = startWidth;
 	}

@@ -50,11 +50,6 @@ public class Player : PlayerBase, IKillable, IStandable
 		Magnet = GetComponentInChildren<StarMagnet>();
 		JumpPowerUp = GetComponent<JumpPowerUp>();
 
-		if (particlesCollector == null)
-		{
-			particlesCollector = GetComponentInChildren<PlayerCollector>().GetComponent<Collider2D>();
-		}
-
 		// Where it was created is where every round starts.
 		startPosition = transform.position;
 

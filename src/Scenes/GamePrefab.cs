@@ -194,8 +194,8 @@ public static class GamePrefab
 			segments.Add(segment);
 		}
 		SceneKit.Add<BackgroundLinesManager>("BackgroundLinesManager", t).Set("backgroundLines", segments).Set("maxNumLines", 3);
-		SceneKit.Add<HeightLinesManager>("HeightLinesManager", t).Set("bestHeightPrefab", bestHeightLine).Set("lastHeightPrefab", Line("LastHeightLine"));
-		t.GetComponentInChildren<HeightLinesManager>().Set("minHeight", 10f).Set("minDistance", 5f);
+		SceneKit.Add<HeightLinesManager>("HeightLinesManager", t).Set("bestHeightPrefab", bestHeightLine).Set("lastHeightPrefab", Line("LastHeightLine"))
+			.Set("minHeight", 10f).Set("minDistance", 5f);
 	}
 
 	/// <summary>
@@ -263,7 +263,7 @@ public static class GamePrefab
 		Color rock = Color.Lerp(background, Color.white, 0.25f);
 		return new PlayerCharacterInfo
 		{
-			prefab = PlayerPrefab.Get(index),
+			prefab = PlayerPrefab.Build(index),
 			menuAnimation = animation,
 			bigImage = SceneKit.Sprite(name + "Big"),
 			name = name,
@@ -314,7 +314,8 @@ public static class GamePrefab
 	/// </summary>
 	private static void BuildAchievements(Transform parent)
 	{
-		Transform t = SceneKit.Add<AchievementsController>("AchievementsController", parent).transform;
+		AchievementsController controller = SceneKit.Add<AchievementsController>("AchievementsController", parent);
+		Transform t = controller.transform;
 		Achievement[] achievements =
 		{
 			Achievement<BatsAchievement>(t, "bats").Set("numBats", 10),
@@ -329,7 +330,7 @@ public static class GamePrefab
 			Achievement<TotalHeightAchievement>(t, "total_height").Set("height", 1000),
 			Achievement<TotalStarsAchievement>(t, "total_stars").Set("numStars", 100)
 		};
-		t.GetComponent<AchievementsController>().Set("achievements", achievements);
+		controller.Set("achievements", achievements);
 	}
 
 	private static Achievement Achievement<T>(Transform parent, string id) where T : Achievement

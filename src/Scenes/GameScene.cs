@@ -8,13 +8,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScene
 {
-	private static readonly Color Grey = new Color(0.5f, 0.5f, 0.5f, 1);
-
 	private static GameObject stars, shootingStars;
 
 	public static void Build()
 	{
-		Transform camera = CameraRig(null).transform;
+		Transform camera = CameraRig().transform;
 		BoxCollider2D killZone = SceneKit.Add<BoxCollider2D>("KillZone", camera);
 		killZone.isTrigger = true;
 		CameraKillZone zone = killZone.gameObject.AddComponent<CameraKillZone>();
@@ -39,9 +37,9 @@ public static class GameScene
 	/// The camera, 9 wide, its body still (moved by CameraMovement), following the player from 4
 	/// below its centre, with the background meshes and stars it initializes.
 	/// </summary>
-	public static GameCamera CameraRig(Transform parent)
+	public static GameCamera CameraRig()
 	{
-		GameObject node = SceneKit.Node("GameCamera", parent, typeof(Camera), typeof(CameraSize), typeof(Rigidbody2D));
+		GameObject node = SceneKit.Node("GameCamera", null, typeof(Camera), typeof(CameraSize), typeof(Rigidbody2D));
 		node.transform.localPosition = new Vector3(0, 4.4f, -10);
 		Rigidbody2D body = node.GetComponent<Rigidbody2D>();
 		body.gravityScale = 0;
@@ -121,7 +119,7 @@ public static class GameScene
 	{
 		Button button = SceneKit.Button(parent, onClick);
 		PowerUpButton powerUp = button.gameObject.AddComponent<PowerUpButton>().Set("priceText", SceneKit.Label(price, button.transform))
-			.Set("images", new[] { button.image }).Set("unavailableColor", Grey);
+			.Set("images", new[] { button.image }).Set("unavailableColor", SceneKit.Grey);
 		powerUp.GetComponent<CanvasGroup>().alpha = 0;
 		return powerUp;
 	}
@@ -131,19 +129,12 @@ public static class GameScene
 		return SceneKit.Label(name, parent.transform, text).gameObject.AddComponent<TextFader>();
 	}
 
-	private static ToggleImageButton SoundButton(Transform parent, UnityAction onClick)
-	{
-		Button button = SceneKit.Button(parent, onClick);
-		button.image.sprite = SceneKit.Sprite("SoundOn");
-		return button.gameObject.AddComponent<ToggleImageButton>().Set("offSprite", SceneKit.Sprite("SoundOff"));
-	}
-
 	private static void PauseMenu(Transform ui)
 	{
 		PauseMenu menu = Panel("PauseMenu", ui).AddComponent<PauseMenu>();
 		SceneKit.Label("Title", menu.transform, "Paused");
 		SceneKit.Button(menu.transform, menu.OnResume);
-		menu.Set("soundButton", SoundButton(menu.transform, menu.OnToggleSound));
+		menu.Set("soundButton", SceneKit.Toggle(menu.transform, menu.OnToggleSound, "SoundOn", "SoundOff"));
 		SceneKit.Button(menu.transform, menu.OnMainMenu);
 	}
 
@@ -175,7 +166,7 @@ public static class GameScene
 			.Set("flowersIcon", Panel("FlowersIcon", t))
 			.Set("doubleFlowersButton", SceneKit.RippleButton<RippleButton>(t, menu.OnDoubleFlowers))
 			.Set("doubleFlowersText", SceneKit.Label("FlowersDoubled", t, "Flowers doubled!"))
-			.Set("soundButton", SoundButton(t, menu.OnToggleSound));
+			.Set("soundButton", SceneKit.Toggle(t, menu.OnToggleSound, "SoundOn", "SoundOff"));
 		SceneKit.Button(t, menu.OnRestart);
 		SceneKit.Button(t, menu.OnMainMenu);
 	}

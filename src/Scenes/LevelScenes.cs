@@ -65,7 +65,7 @@ public static class LevelScenes
 		{
 			if (level.type == type)
 			{
-				infos.Add(new LevelInfo { name = level.name, difficulty = level.difficulty, type = type, tags = level.rows });
+				infos.Add(new LevelInfo { name = level.name, difficulty = level.difficulty });
 			}
 		}
 		return infos;
@@ -75,8 +75,7 @@ public static class LevelScenes
 	{
 		foreach (var level in levels)
 		{
-			var spec = level;
-			SceneManager.Register(spec.name, firstBuildIndex++, () => Build(spec.rows, spec.extras));
+			SceneManager.Register(level.name, firstBuildIndex++, () => Build(level.rows, level.extras));
 		}
 	}
 
@@ -88,9 +87,11 @@ public static class LevelScenes
 		level.numStars = 2;
 		level.starPositions = SceneKit.Node("StarPositions", root).transform;
 		level.flowerPositions = SceneKit.Node("FlowerPositions", root).transform;
-		float inner = Inner;
 		for (int k = 1; k <= rows.Length; k++)
 		{
+			// The jump up to this row starts from an ice row's step, not across the middle.
+			bool afterIce = k > 1 && rows[k - 2] == 'i';
+			float inner = afterIce ? 3.8f : Inner;
 			float y = k * Row, side = k % 2 == 1 ? 1 : -1;
 			char kind = rows[k - 1];
 			if (kind == 'i')
@@ -107,9 +108,7 @@ public static class LevelScenes
 			{
 				Ledge<Rock>(root, side * inner, side * Outer, y);
 			}
-			inner = kind == 'i' ? 3.8f : Inner;
-			// The jump up to this row passes the middle, unless it starts from an ice row's step.
-			if (k == 1 || rows[k - 2] != 'i')
+			if (!afterIce)
 			{
 				SceneKit.Node("Spot", k % 2 == 1 ? level.starPositions : level.flowerPositions).transform.localPosition = new Vector3(0, y - Row + Midway, 0);
 			}
@@ -185,7 +184,6 @@ public static class LevelScenes
 		BoxCollider2D area = node.AddComponent<BoxCollider2D>();
 		area.isTrigger = true;
 		area.size = new Vector2(12, (last - first) * Row);
-		node.AddComponent<AreaEffector2D>();
 		Wind wind = node.AddComponent<Wind>();
 		wind.forceDurations = new[] { new Wind.ForceDuration(3, 4), new Wind.ForceDuration(-3, 4) };
 		wind.dustParticles = SceneKit.Add<ParticleSystem>("Dust", node.transform);

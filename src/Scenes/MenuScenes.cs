@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -34,7 +33,7 @@ public static class MenuScenes
 		source.clip = SceneKit.Clip("Waterfall");
 		source.loop = true;
 		menu.Set("gamePrefab", GamePrefab.Get()).Set("flower", GamePrefab.Flower(SceneKit.Node("Scenery").transform));
-		menu.Set("debugText", SceneKit.Label("DebugText", t)).Set("waterfallSound", waterfall).Set("camera", GameScene.CameraRig(null));
+		menu.Set("debugText", SceneKit.Label("DebugText", t)).Set("waterfallSound", waterfall).Set("camera", GameScene.CameraRig());
 	}
 
 	/// <summary>
@@ -52,7 +51,7 @@ public static class MenuScenes
 		animator.AddEvent("Start", 3.5f, "IntroEnded");
 		intro.Set("flower", GamePrefab.Flower(intro.transform)).Set("introMenu", menu);
 		menu.Set("intro", intro);
-		GameScene.CameraRig(null);
+		GameScene.CameraRig();
 	}
 
 	/// <summary>
@@ -87,9 +86,9 @@ public static class MenuScenes
 		RectTransform login = Rect("LoginContainer", t);
 		RectTransform restore = Rect("RestorePurchasesContainer", t);
 		RectTransform reset = Rect("ResetTutorialContainer", t);
-		ToggleImageButton loginButton = Toggle(login, menu.OnLogin, "LogIn", "LogOut");
+		ToggleImageButton loginButton = SceneKit.Toggle(login, menu.OnLogin, "LogIn", "LogOut");
 		menu.Set("flowersText", SceneKit.Label("Flowers", t)).Set("loginButton", loginButton);
-		menu.Set("soundButton", Toggle(t, menu.OnToggleSound, "SoundOn", "SoundOff")).Set("musicButton", Toggle(t, menu.OnToggleMusic, "MusicOn", "MusicOff"));
+		menu.Set("soundButton", SceneKit.Toggle(t, menu.OnToggleSound, "SoundOn", "SoundOff")).Set("musicButton", SceneKit.Toggle(t, menu.OnToggleMusic, "MusicOn", "MusicOff"));
 		menu.Set("logInText", SceneKit.Label("LogIn", loginButton.transform, "LOG IN")).Set("logOutText", SceneKit.Label("LogOut", loginButton.transform, "LOG OUT"));
 		menu.Set("loginContainer", login).Set("restorePurchasesContainer", restore).Set("resetTutorialContainer", reset);
 		SceneKit.Button(restore, menu.OnRestorePurchases);
@@ -193,16 +192,6 @@ public static class MenuScenes
 	private static GameObject Perk(Transform parent, string name, string text)
 	{
 		return SceneKit.Label(name, parent, text).gameObject;
-	}
-
-	/// <summary>
-	/// A button that swaps its sprite between on and off.
-	/// </summary>
-	private static ToggleImageButton Toggle(Transform parent, UnityAction onClick, string on, string off)
-	{
-		Button button = SceneKit.Button(parent, onClick);
-		button.image.sprite = SceneKit.Sprite(on);
-		return button.gameObject.AddComponent<ToggleImageButton>().Set("offSprite", SceneKit.Sprite(off));
 	}
 
 	/// <summary>

@@ -11,24 +11,13 @@ public static class PlayerPrefab
 	/// </summary>
 	public const int RockLayer = 8, IceLayer = 9;
 
-	private static readonly GameObject[] prefabs = new GameObject[5];
-
-	public static GameObject Get(int character)
-	{
-		if (prefabs[character] == null)
-		{
-			prefabs[character] = Build(character);
-		}
-		return prefabs[character];
-	}
-
 	/// <summary>
 	/// A jump of (9.6, 12) under gravity scale 2 rises 3.7 and crosses the cave in 0.8 s, reaching
 	/// the far camera wall above the next ledge, 2.5 higher on the other side, which it then drops
 	/// onto; off ice (60%) it rises 1.3 and goes 4 across. The start is where a left ledge would be,
 	/// on the floor.
 	/// </summary>
-	private static GameObject Build(int character)
+	public static GameObject Build(int character)
 	{
 		GameObject player = Prefab.Create("Player" + character);
 		player.transform.position = new Vector3(-3.3f, 0.45f, 0);

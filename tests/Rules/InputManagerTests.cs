@@ -13,7 +13,7 @@ namespace Tests
 		public InputManagerTests()
 		{
 			StartGame();
-			GameScene.CameraRig(null);
+			GameScene.CameraRig();
 			Game.State = GameState.Running;
 			Host.Frames(1);
 			MessageKit<PlayerActionType>.addObserver(MessageType.PlayerAction, action =>
