@@ -79,7 +79,7 @@ public class AdsManager : MonoBehaviour {
 
     void InitAds() {
         string appId = "unsupported platform";
-        appId = iosAdMobAppId;
+        appId = androidAdMobAppId;
         MobileAds.Initialize(appId);
     }
 
@@ -253,6 +253,7 @@ public class AdsManager : MonoBehaviour {
             // Reset before Show so a reward from an earlier view cannot mark this one finished.
             rewardedAdFinished = false;
             rewardedAd.Show();
+            return true;
         }
         return false;
     }

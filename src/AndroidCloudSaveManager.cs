@@ -47,15 +47,18 @@ public class AndroidCloudSaveManager : PlatformCloudSaveManager
 	private void OpenSaveGame()
 	{
 		// Conflicts between device and cloud copies are settled by keeping the copy with the
-		// longest playtime.
+		// longest playtime. The open acts on the flags as they are now, so a later Load or Delete
+		// cannot change what a pending open does.
+		bool saving = this.saving;
+		bool deleting = this.deleting;
 		Platform.SavedGame.OpenWithAutomaticConflictResolution(
 			FILE_NAME,
 			DataSource.ReadCacheOrNetwork,
 			ConflictResolutionStrategy.UseLongestPlaytime,
-			SaveGameOpened);
+			(status, metadata) => SaveGameOpened(status, metadata, saving, deleting));
 	}
 
-	private void SaveGameOpened(SavedGameRequestStatus status, ISavedGameMetadata metadata)
+	private void SaveGameOpened(SavedGameRequestStatus status, ISavedGameMetadata metadata, bool saving, bool deleting)
 	{
 		if (status != SavedGameRequestStatus.Success) {
 			Debug.LogWarning("Error opening cloud save: " + status);

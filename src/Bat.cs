@@ -53,7 +53,7 @@ public class Bat : MonoBehaviour
 		yield return new WaitForSeconds (delay);
 		//get flyig direction
 		if (transform.position.x > targets[0].position.x)
-			transform.localScale = transform.lossyScale.ReflectX();
+			transform.localScale = transform.localScale.ReflectX();
 		//get flying duration
 		float distance = 0f;
 		Vector3 currentPosition = transform.position;

@@ -62,7 +62,7 @@ public class CameraWall : MonoBehaviour
 	private void OnCameraResized ()
 	{
 		//set transfrom
-		float halfWidth = directionMultiplier * Game.Camera.Size.Width * colliderWidth * 0.5f;
+		float halfWidth = directionMultiplier * Game.Camera.Size.Width * 0.5f;
 		transform.localPosition = transform.localPosition.SetX (halfWidth);
 		//set collider
 		coll2D.offset = new Vector2 (directionMultiplier * colliderWidth * 0.5f, 0f);

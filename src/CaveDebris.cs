@@ -30,9 +30,8 @@ public class CaveDebris : MonoBehaviour
 	{
 		//set material color
 		var rend = GetComponent<Renderer>();
-		// Writes to the shared material, so every debris using the same material takes the last
-		// color set.
-		rend.sharedMaterial.color = Color.Lerp (bluntColor, intenseColor, colorIntensity);
+		// The renderer's own material, so each debris keeps its color and the shared asset is left as is.
+		rend.material.color = Color.Lerp (bluntColor, intenseColor, colorIntensity);
 	}
 
 	#endregion

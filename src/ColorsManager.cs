@@ -48,8 +48,10 @@ public class ColorsManager : MonoBehaviour
     void OnDestroy()
     {
 		// Restores character 0's palette on destroy, so the recoloured shared materials are not
-		// left in another character's colours.
-		SetDefault();
+		// left in another character's colours; as in Start, only while Game.Profile is there.
+		if (Game.Initialized) {
+			SetDefault();
+		}
 		
 		MessageKit<int>.removeObserver(MessageType.CharacterSelected, CharacterSelectedHandler);
     }

@@ -39,8 +39,7 @@ public class CreditsMenu : CurtainMenu
         switch (actionType)
         {
             case InputActionType.Back:
-                // Back on this screen quits the application rather than navigating.
-                Application.Quit();
+                OnOptions();
                 break;
         }
     }

@@ -69,9 +69,8 @@ public class InputManager : MonoBehaviour
 
         // The only difference of the left and right area is the horizontal area bounds
         float centerX = (1 + viewportArea.left - viewportArea.right) * .5f;
-        // Used as the right inset, centerX leaves the left area spanning left .. 1 - centerX, so
-        // with centerX .5 it ends at .5.
-        leftArea = new ViewportArea(viewportArea.left, centerX, viewportArea.top, viewportArea.bottom);
+        // As the right inset, 1 - centerX leaves the left area spanning left .. centerX.
+        leftArea = new ViewportArea(viewportArea.left, 1 - centerX, viewportArea.top, viewportArea.bottom);
         // Used as the left inset, centerX makes the right area start at the same x, and it keeps
         // the outer right inset.
         rightArea = new ViewportArea(centerX, viewportArea.right, viewportArea.top, viewportArea.bottom);

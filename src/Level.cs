@@ -133,9 +133,10 @@ public class Level : MonoBehaviour
             potentialFlowersPositions.Add(flowerPositions.GetChild(i));
         }
 
-        // Positions shrink as flowers are placed, so the bound is read again each pass; removal
-        // and the count still keep it to the requested flowers.
-        for (int i = 0; i < Mathf.Min(numFlowersToCreate, potentialFlowersPositions.Count); i++)
+        // Positions shrink as flowers are placed, so the bound is taken once, before the first
+        // removal.
+        numFlowersToCreate = Mathf.Min(numFlowersToCreate, potentialFlowersPositions.Count);
+        for (int i = 0; i < numFlowersToCreate; i++)
         {
             int index = UnityEngine.Random.Range(0, potentialFlowersPositions.Count);
             CreateFlower(potentialFlowersPositions[index]);

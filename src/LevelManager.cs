@@ -145,8 +145,8 @@ public class LevelManager : MonoBehaviour
         }
 
 
-        // Set the current level
-        if (levels[0].end.position.y < Game.Player.Rigidbody2D.position.y)
+        // Set the current level, once the level above is loaded
+        if (levels.Count > 1 && levels[0].end.position.y < Game.Player.Rigidbody2D.position.y)
         {
             CurrentLevel = levels[1];
         }

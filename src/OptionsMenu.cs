@@ -87,7 +87,7 @@ public class OptionsMenu : CurtainMenu
 		
 		if (actionType == InputActionType.Back)
 		{
-			Application.Quit();
+			OnMainMenu();
 		}
 	}
 

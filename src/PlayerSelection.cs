@@ -151,7 +151,6 @@ public class PlayerSelection : CurtainMenu
 		}
 		if (actinType == InputActionType.Back)
 		{
-			Game.Audio.PlayButtonClick();
 			OnMainMenu();
 		}
 	}

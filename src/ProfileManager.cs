@@ -37,6 +37,18 @@ public class ProfileManager : MonoBehaviour
 
 	private bool saveCloudBytesSave;
 
+	/// <summary>
+	/// The profile as the latest save read it, for its encryption thread.
+	/// </summary>
+	private string saveJson;
+
+	private string cloudSaveJson;
+
+	/// <summary>
+	/// Guards the fields that the encryption threads share with the main thread.
+	/// </summary>
+	private readonly object saveLock = new object();
+
 	private bool bestScoreSubmittedToLeaderboard = true;
 	
 	
@@ -183,7 +195,11 @@ public class ProfileManager : MonoBehaviour
 	private void Save(bool saveToCloud = true)
 	{
 		// Encryption runs off the main thread; PlayerPrefs is written later in Update on the main
-		// thread, where Unity requires it.
+		// thread, where Unity requires it. The profile is read here, while the main thread owns it.
+		lock (saveLock)
+		{
+			saveJson = profileData.ToJSON();
+		}
 		new Thread(EncryptSave).Start();
 
 		if (saveToCloud)
@@ -192,24 +208,56 @@ public class ProfileManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Only the thread of the latest save hands its result on, so an older one that ends later writes nothing.
+	/// </summary>
 	private void EncryptSave()
 	{
-		encryptedSave = AES.Encrypt(
-			profileData.ToJSON(), "YOUR_PROFILE_ENCRYPTION_KEY");
+		string json;
+		lock (saveLock)
+		{
+			json = saveJson;
+		}
+		var encrypted = AES.Encrypt(
+			json, "YOUR_PROFILE_ENCRYPTION_KEY");
 
-		saveEncryptedSave = true;
+		lock (saveLock)
+		{
+			if (json == saveJson)
+			{
+				encryptedSave = encrypted;
+				saveEncryptedSave = true;
+			}
+		}
 	}
 
 	private void SaveToCloud()
 	{
+		lock (saveLock)
+		{
+			cloudSaveJson = profileData.ToJSON();
+		}
 		new Thread(EncryptCloudSave).Start();
 	}
 
 	private void EncryptCloudSave()
 	{
-		var encProfile = AES.Encrypt(profileData.ToJSON(), "YOUR_CLOUD_SAVE_ENCRYPTION_KEY");
-		cloudBytesSave = ToBytes(encProfile);
-		saveCloudBytesSave = true;
+		string json;
+		lock (saveLock)
+		{
+			json = cloudSaveJson;
+		}
+		var encProfile = AES.Encrypt(json, "YOUR_CLOUD_SAVE_ENCRYPTION_KEY");
+		var bytes = ToBytes(encProfile);
+
+		lock (saveLock)
+		{
+			if (json == cloudSaveJson)
+			{
+				cloudBytesSave = bytes;
+				saveCloudBytesSave = true;
+			}
+		}
 	}
 
 	/// <summary>
@@ -218,23 +266,26 @@ public class ProfileManager : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (saveEncryptedSave)
+		lock (saveLock)
 		{
-			saveEncryptedSave = false;
+			if (saveEncryptedSave)
+			{
+				saveEncryptedSave = false;
 
-			var saveFile = PROFILE;
-			
-			PlayerPrefs.SetString(saveFile, encryptedSave);
-			PlayerPrefs.Save();
+				var saveFile = PROFILE;
+				
+				PlayerPrefs.SetString(saveFile, encryptedSave);
+				PlayerPrefs.Save();
 
-			encryptedSave = null;
-		} else if (saveCloudBytesSave)
-		{
-			saveCloudBytesSave = false;
+				encryptedSave = null;
+			} else if (saveCloudBytesSave)
+			{
+				saveCloudBytesSave = false;
 
-			cloudSave.Save(cloudBytesSave);
+				cloudSave.Save(cloudBytesSave);
 
-			cloudBytesSave = null;
+				cloudBytesSave = null;
+			}
 		}
 	}
 	

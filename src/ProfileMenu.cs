@@ -51,8 +51,7 @@ public class ProfileMenu : CurtainMenu
 	{
 		if (!animating && actionType == InputActionType.Back)
 		{
-			// On this screen, back quits the application instead of navigating to another menu.
-			Application.Quit();
+			OnMainMenu();
 		}
 	}
 

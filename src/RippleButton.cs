@@ -37,7 +37,9 @@ public class RippleButton : MonoBehaviour
         // ripple.
         ripple.color = ripple.color.SetA(button.image.color.a);
         // Only the scale tween resets the ripple on completion, so fadeDuration should not exceed
-        // scaleDuration or the fade is cut short.
+        // scaleDuration or the fade is cut short. A click before the last ripple ended kills its tweens.
+        ripple.transform.DOKill();
+        ripple.DOKill();
         ripple.transform.DOScale(new Vector3(targetScale, targetScale, targetScale), scaleDuration).SetEase(Ease.Linear).SetUpdate(UpdateType.Normal, unscaledTime).OnComplete(AnimationCompleteHandler);
         ripple.DOFade(0, fadeDuration).SetEase(Ease.OutSine).SetUpdate(UpdateType.Normal, unscaledTime);
     }

@@ -108,7 +108,7 @@ public class ShopMenu : CurtainMenu
 	{
 		if (!animating && actionType == InputActionType.Back)
 		{
-			Application.Quit();
+			OnMainMenu();
 		}
 	}
 

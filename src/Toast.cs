@@ -18,7 +18,8 @@ public class Toast : MonoBehaviour
         // Alpha is reset on every call because the last fade left it at 0.
         canvasGroup.alpha = 1f;
         gameObject.SetActive(true);
-        // Earlier fades are not killed, so an older tween can hide a toast that was shown again.
+        // Earlier fades are killed, so an older tween cannot hide a toast that was shown again.
+        canvasGroup.DOKill();
         canvasGroup.DOFade(0f, hideDuration).SetDelay(duration).OnComplete(() => gameObject.SetActive(false));
     }
 

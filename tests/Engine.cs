@@ -43,12 +43,13 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Starts the game, loads the game scene and waits until the round is prepared and its first levels are in.
+		/// Starts the game (set as in StartGame), loads the game scene and waits until the round is prepared and its
+		/// first levels are in.
 		/// </summary>
-		protected static void PrepareRound()
+		protected static void PrepareRound(Action set = null)
 		{
 			Scenes.Register();
-			StartGame();
+			StartGame(set);
 			Game.Navigation.NavigateToGame();
 			Until(() => Game.State == GameState.Prepared);
 			Host.Wait(1);

@@ -132,7 +132,7 @@ namespace CalviLin
 			CheckProperty(Profile, typeof(ProfileManager));
 			CheckProperty(Economy, typeof(EconomyManager));
 			CheckProperty(Navigation, typeof(NavigationManager));
-			CheckProperty(Navigation, typeof(ColorsManager));
+			CheckProperty(Colors, typeof(ColorsManager));
 			CheckProperty(Social, typeof(SocialController));
 			CheckProperty(Shop, typeof(ShopManager));
 			CheckProperty(Leaderboards, typeof(LeaderboardsController));

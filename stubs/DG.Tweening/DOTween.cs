@@ -210,6 +210,12 @@ namespace DG.Tweening
 	/// <summary>The DO... shortcuts on Unity components.</summary>
 	public static class ShortcutExtensions
 	{
+		/// <summary>Stops the tweens of target without calling their OnComplete.</summary>
+		public static void DOKill(this Component target)
+		{
+			DOTween.Kill(target);
+		}
+
 		public static Tweener DOFade(this Graphic target, float endValue, float duration)
 		{
 			return FadeColor(target, () => target.color, c => target.color = c, endValue, duration);

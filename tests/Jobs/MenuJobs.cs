@@ -199,7 +199,8 @@ namespace Tests
 
 		/// <summary>
 		/// Job 20: Cancel goes back from character selection, pauses a round, leaves the pause menu, declines the
-		/// revive, leaves the end menu, and quits from the main menu.
+		/// revive, leaves the end menu, goes back from credits, options, the shop and the profile, and quits from the
+		/// main menu.
 		/// </summary>
 		[Fact]
 		public void BackButtonGoesBack()
@@ -222,6 +223,16 @@ namespace Tests
 			Assert.Equal(GameState.Ended, Game.State);
 			Run(back, release, "wait 3");
 			Assert.Equal("MainMenuScene", Scene());
+
+			Run("wait 1", "click OnOptions", "wait 1", "click OnCredits", "wait 1", back, release, "wait 1");
+			Assert.Equal("OptionsScene", Scene());
+			Run(back, release, "wait 1");
+			Assert.Equal("MainMenuScene", Scene());
+			foreach (string screen in new[] { "OnShop", "OnProfile" })
+			{
+				Run("wait 1", "click " + screen, "wait 1", back, release, "wait 1");
+				Assert.Equal("MainMenuScene", Scene());
+			}
 
 			Run("wait 1", back, release, "wait 1");
 			float quitAt = Time.unscaledTime;

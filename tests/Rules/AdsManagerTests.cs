@@ -35,7 +35,7 @@ namespace Tests
 			Assert.False(Game.Ads.IsRewardedAdReady());
 			Host.Wait(15);
 			Assert.True(Game.Ads.IsRewardedAdReady());
-			Game.Ads.ShowRewardedAd(() => finished++, null);
+			Assert.True(Game.Ads.ShowRewardedAd(() => finished++, null));
 			Host.Frames(1);
 			Assert.Equal(1, finished);
 			Host.Wait(14);

@@ -12,10 +12,6 @@ namespace Tests
 
 		public InputManagerTests()
 		{
-			StartGame();
-			GameScene.CameraRig();
-			Game.State = GameState.Running;
-			Host.Frames(1);
 			MessageKit<PlayerActionType>.addObserver(MessageType.PlayerAction, action =>
 			{
 				if (action != PlayerActionType.JumpEnd)
@@ -23,6 +19,23 @@ namespace Tests
 					jumps.Add(action);
 				}
 			});
+		}
+
+		/// <summary>
+		/// Starts the game with the scene's viewport area, or with area, and puts it in play.
+		/// </summary>
+		private static void Begin(InputManager.ViewportArea? area = null)
+		{
+			StartGame(() =>
+			{
+				if (area != null)
+				{
+					Game.Input.Set("viewportArea", area.Value);
+				}
+			});
+			GameScene.CameraRig();
+			Game.State = GameState.Running;
+			Host.Frames(1);
 		}
 
 		/// <summary>
@@ -39,6 +52,7 @@ namespace Tests
 		[Fact]
 		public void TapsJumpTowardTheirHalfBelowTheTopStripWhileThePlayIsOn()
 		{
+			Begin();
 			Assert.Equal(new[] { PlayerActionType.JumpLeftStart }, Tap(0.45f, 0.5f));
 			Assert.Equal(new[] { PlayerActionType.JumpRightStart }, Tap(0.55f, 0.85f));
 			Assert.Empty(Tap(0.25f, 0.95f));
@@ -49,6 +63,7 @@ namespace Tests
 		[Fact]
 		public void ExcludedAreasSwallowTapsOnlyWhileTheyAreOn()
 		{
+			Begin();
 			Assert.Equal(new[] { PlayerActionType.JumpLeftStart }, Tap(0.1f, 0.1f));
 			Game.Input.ExcludeLeftArea = true;
 			Assert.Empty(Tap(0.1f, 0.1f));
@@ -59,6 +74,15 @@ namespace Tests
 			Game.Input.ExcludeLeftArea = false;
 			Assert.Equal(new[] { PlayerActionType.JumpLeftStart }, Tap(0.1f, 0.1f));
 			Assert.Empty(Tap(0.9f, 0.1f));
+		}
+
+		[Fact]
+		public void UnequalInsetsSplitTheAreaAtItsMiddle()
+		{
+			Begin(new InputManager.ViewportArea(0.2f, 0, 0.1f, 0));
+			Assert.Empty(Tap(0.1f, 0.5f));
+			Assert.Equal(new[] { PlayerActionType.JumpLeftStart }, Tap(0.55f, 0.5f));
+			Assert.Equal(new[] { PlayerActionType.JumpRightStart }, Tap(0.65f, 0.5f));
 		}
 	}
 }

@@ -42,5 +42,42 @@ namespace Tests
 			AssertStacked(manager.Levels);
 			Assert.Equal(1 + manager.Levels.Count, SceneManager.sceneCount);
 		}
+
+		[Fact]
+		public void EveryFlowerPositionGetsAFlowerWhenAllAreShown()
+		{
+			PrepareRound(() => Game.Economy.Set("showEveryFlower", true));
+			// The flowers are placed under the positions' node, beside the positions.
+			int positions = 0, flowers = 0;
+			foreach (Level level in Game.Level.Levels)
+			{
+				for (int i = 0; i < level.flowerPositions.childCount; i++)
+				{
+					if (level.flowerPositions.GetChild(i).GetComponent<Flower>() == null)
+					{
+						positions++;
+					}
+					else
+					{
+						flowers++;
+					}
+				}
+			}
+			Assert.Equal(positions, flowers);
+			Assert.Equal(flowers, Game.Round.FlowersShowed);
+		}
+
+		[Fact]
+		public void ASingleStartLevelIsClimbedPast()
+		{
+			PrepareRound(() => Game.Level.Set("startLevels", 1));
+			Level first = Assert.Single(Game.Level.Levels);
+			Game.Controller.StartGame();
+			Game.Player.Rigidbody2D.isKinematic = true;
+			Game.Player.Rigidbody2D.position = new Vector2(0, first.end.position.y + 40);
+			Until(() => Game.Level.Levels.Count > 1);
+			Host.Wait(1);
+			Assert.NotSame(first, Game.Level.CurrentLevel);
+		}
 	}
 }
