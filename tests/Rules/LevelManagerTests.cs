@@ -16,6 +16,18 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// Starts the round with the player held still high above level, so the camera follows and levels load above.
+		/// </summary>
+		private static void HoldAbove(Level level)
+		{
+			Rigidbody2D player = Game.Player.Rigidbody2D;
+			Game.Controller.StartGame();
+			player.isKinematic = true;
+			player.position = new Vector2(0, level.end.position.y + 40);
+			player.velocity = Vector2.zero;
+		}
+
 		[Fact]
 		public void LevelsRegisterStackedAndTheOldestGoesBeyondTheMaximum()
 		{
@@ -27,13 +39,8 @@ namespace Tests
 			AssertStacked(manager.Levels);
 			Assert.Same(manager.Levels[0], manager.CurrentLevel);
 
-			// The player held high above the first level: the camera follows and levels load above it.
 			Level first = manager.Levels[0];
-			Rigidbody2D player = Game.Player.Rigidbody2D;
-			Game.Controller.StartGame();
-			player.isKinematic = true;
-			player.position = new Vector2(0, first.end.position.y + 40);
-			player.velocity = Vector2.zero;
+			HoldAbove(first);
 			Until(() => manager.History.Count >= 5);
 			Host.Wait(1);
 			Assert.Equal(4, manager.Levels.Count);
@@ -72,9 +79,7 @@ namespace Tests
 		{
 			PrepareRound(() => Game.Level.Set("startLevels", 1));
 			Level first = Assert.Single(Game.Level.Levels);
-			Game.Controller.StartGame();
-			Game.Player.Rigidbody2D.isKinematic = true;
-			Game.Player.Rigidbody2D.position = new Vector2(0, first.end.position.y + 40);
+			HoldAbove(first);
 			Until(() => Game.Level.Levels.Count > 1);
 			Host.Wait(1);
 			Assert.NotSame(first, Game.Level.CurrentLevel);
