@@ -143,6 +143,12 @@ public class Flower : MonoBehaviour, ICollectable, IResetable
 
 	private void ShowCollectionEffect()
 	{
+		// An effect kept from an earlier collection goes back to the pool before a new one is taken.
+		if (collectionEffect != null)
+		{
+			collectionEffect.isAvailable = true;
+		}
+
 		collectionEffect = Game.Factory.FlowerCollectedEffectPool.Obtain();
 		collectionEffect.isAvailable = false;
 		collectionEffect.transform.position = transform.position;

@@ -54,6 +54,12 @@ public class Star : MonoBehaviour, ICollectable, IAttractable, IResetable
 
     private void ShowCollectionEffect()
     {
+        // An effect kept from an earlier collection goes back to the pool before a new one is taken.
+        if (collectionEffect != null)
+        {
+            collectionEffect.isAvailable = true;
+        }
+
         collectionEffect = Game.Factory.StarCollectedEffectPool.Obtain();
         collectionEffect.isAvailable = false;
         collectionEffect.transform.position = this.transform.position;
