@@ -61,13 +61,13 @@ public class AudioController : MonoBehaviour {
     void Awake() {
         baseStarPitch = starAudioSource.pitch;
 
-        MessageKit<bool>.addObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
-        MessageKit<bool>.addObserver(MessageType.MusicEnabledCanged, MusicEnabledChangedHandler);
+        MessageKit<bool>.addObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
+        MessageKit<bool>.addObserver(MessageType.MusicEnabledChanged, MusicEnabledChangedHandler);
     }
 
     void OnDestroy() {
-        MessageKit<bool>.removeObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
-        MessageKit<bool>.removeObserver(MessageType.MusicEnabledCanged, MusicEnabledChangedHandler);
+        MessageKit<bool>.removeObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
+        MessageKit<bool>.removeObserver(MessageType.MusicEnabledChanged, MusicEnabledChangedHandler);
     }
 
     // ---

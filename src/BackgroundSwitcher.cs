@@ -28,7 +28,7 @@ public class BackgroundSwitcher : MonoBehaviour
 	/// Fades from the current colour to the character's, over switchDuration; a new switch starts
 	/// from wherever the previous one got to.
 	/// </summary>
-	public void SwitchBackbroundColor(int characterIndex)
+	public void SwitchBackgroundColor(int characterIndex)
 	{
 		KillSwitch();
 		Image image = GetComponent<Image>();

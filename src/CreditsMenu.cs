@@ -44,7 +44,7 @@ public class CreditsMenu : CurtainMenu
         }
     }
 
-    private void NavigateToFaceboook()
+    private void NavigateToFacebook()
     {
         Application.OpenURL("https://www.facebook.com/CyleVel");
     }
@@ -72,7 +72,7 @@ public class CreditsMenu : CurtainMenu
         }
         Game.Audio.PlayButtonClick();
         // The delay lets the click sound and feedback play before the app leaves for the browser.
-        InvokeDelayed(0.35f, NavigateToFaceboook, true);
+        InvokeDelayed(0.35f, NavigateToFacebook, true);
     }
 
     public void OnTwitter()

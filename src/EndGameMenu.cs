@@ -44,7 +44,7 @@ public class EndGameMenu : Menu
         MessageKit<InputActionType>.addObserver(MessageType.InputAction, InputActionHandler);
     }
 
-    private void PrepareDeoubleFlowersUI()
+    private void PrepareDoubleFlowersUI()
     {
         doubleFlowersButton.gameObject.SetActive(false);
         doubleFlowersText.gameObject.SetActive(false);
@@ -155,7 +155,7 @@ public class EndGameMenu : Menu
             roundReport = Game.Profile.SubmitScore();
             Game.Reporting.GameEnded(roundReport);
             Game.Achievements.GameEndedHandler(roundReport);
-            PrepareDeoubleFlowersUI();
+            PrepareDoubleFlowersUI();
             StartCoroutine(ShowScore(roundReport));
             // Cleared right away, so buttons work while the score reveal is still playing.
             animating = false;

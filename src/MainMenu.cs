@@ -59,7 +59,7 @@ public class MainMenu : CurtainMenu
 		MessageKit<InputActionType>.addObserver(MessageType.InputAction, InputActionHandler);
 		
 		// Observers.
-		MessageKit<bool>.addObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+		MessageKit<bool>.addObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
 	}
 
 	private void PlayWaterfallSound()
@@ -104,7 +104,7 @@ public class MainMenu : CurtainMenu
 		// Observers.
 		MessageKit<InputActionType>.removeObserver(MessageType.InputAction, InputActionHandler);
 		MessageKit.removeObserver(MessageType.ApplicationReady, ApplicationReadyHandler);
-		MessageKit<bool>.removeObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+		MessageKit<bool>.removeObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
 	}
 
 	private void UpdateUI()

@@ -143,13 +143,13 @@ public class PlayerSelection : CurtainMenu
 		backgroundSwitcher.InitBackgroundColor(selectedCharacter);
 	}
 
-	private void InputActionHandler(InputActionType actinType)
+	private void InputActionHandler(InputActionType actionType)
 	{
 		if (animating)
 		{
 			return;
 		}
-		if (actinType == InputActionType.Back)
+		if (actionType == InputActionType.Back)
 		{
 			OnMainMenu();
 		}
@@ -213,7 +213,7 @@ public class PlayerSelection : CurtainMenu
 		PlayerCharacterInfo playerCharacterInfo = Game.Profile.Characters[selectedCharacter];
 		characterNameText.text = playerCharacterInfo.name.ToUpper();
 		UpdateUI();
-		backgroundSwitcher.SwitchBackbroundColor(selectedCharacter);
+		backgroundSwitcher.SwitchBackgroundColor(selectedCharacter);
 		// The new animation goes into the container that is currently off-screen, which then
 		// slides to the visible position.
 		characterAnimations[selectedCharacter].transform.SetParent(otherCharacterContainer, false);

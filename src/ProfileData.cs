@@ -159,7 +159,7 @@ public class ProfileData
 	}
 
 	public int GamesPlayed { get => gamesPlayed; set => gamesPlayed = value; }
-	public bool[] AvailableCharactes { get => availableCharacters; set => availableCharacters = value; }
+	public bool[] AvailableCharacters { get => availableCharacters; set => availableCharacters = value; }
 	public int[] GamesPlayedWithCharacter => gamesPlayedWithCharacter;
 	public int[] ScoreHistory => scoreHistory;
 	public int BestScore { get => bestScore; set => bestScore = value; }

@@ -173,7 +173,7 @@ public class ProfileManager : MonoBehaviour
 	private void UpdateCharacters()
 	{
 		// Assumes the stored array holds at least characters.Count entries, or indexing throws.
-		var availableCharacters = profileData.AvailableCharactes;
+		var availableCharacters = profileData.AvailableCharacters;
 
 		for (int i = 0; i < characters.Count; ++i)
 		{
@@ -189,7 +189,7 @@ public class ProfileManager : MonoBehaviour
 			availableCharacters[i] = characters[i].Available;
 		}
 
-		profileData.AvailableCharactes = availableCharacters;
+		profileData.AvailableCharacters = availableCharacters;
 	}
 	
 	private void Save(bool saveToCloud = true)

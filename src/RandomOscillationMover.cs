@@ -33,7 +33,7 @@ public class RandomOscillationMover : MonoBehaviour
 			tween = null;
 		}
 
-		var nextPosition = startPosition + VectorUtils.CylindrycalCoordinate(distance.GetRandom(), Random.Range(0f, 2 * Mathf.PI), 0);
+		var nextPosition = startPosition + VectorUtils.CylindricalCoordinate(distance.GetRandom(), Random.Range(0f, 2 * Mathf.PI), 0);
 		// Duration comes from the speed, e.g. 1 unit at speed 2 takes 0.5 s before the delay.
 		var duration = Vector3.Distance(nextPosition, transform.localPosition) / speed.GetRandom();
 

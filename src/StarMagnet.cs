@@ -11,7 +11,7 @@ public class StarMagnet : MonoBehaviour
     [SerializeField]
     private float force = 1;
     [SerializeField, Range(0, 1)]
-    private float velocityDumping = 0.5f;
+    private float velocityDamping = 0.5f;
 
 
     private bool active;
@@ -47,7 +47,7 @@ public class StarMagnet : MonoBehaviour
         // Each physics step keeps part of the old velocity and adds a pull of force over distance,
         // e.g. force 2 at distance 4 adds 0.5 toward the centre.
         attractable.Rigidbody2D.velocity = 
-            attractable.Rigidbody2D.velocity * (1 - velocityDumping) 
+            attractable.Rigidbody2D.velocity * (1 - velocityDamping) 
             + toAttractorVector.normalized * force / distance;
     }
 

@@ -85,7 +85,7 @@ public static class VectorUtils
 	/// <summary>
 	/// Cartesian point of the cylindrical coordinates (radius, angle in radians, z).
 	/// </summary>
-	public static Vector3 CylindrycalCoordinate(float radius, float angle, float z)
+	public static Vector3 CylindricalCoordinate(float radius, float angle, float z)
 	{
 		return new Vector3(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius, z);
 	}

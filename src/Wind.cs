@@ -45,7 +45,7 @@ public class Wind : MonoBehaviour
 		dustParticles.gameObject.SetActive(false);
 		leafParticles.gameObject.SetActive(false);
 
-		MessageKit<bool>.addObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+		MessageKit<bool>.addObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
 	}
 
 	/// <summary>
@@ -53,7 +53,7 @@ public class Wind : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		MessageKit<bool>.removeObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+		MessageKit<bool>.removeObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
 	}
 
 	private void SoundEnabledChangedHandler(bool soundEnabled)

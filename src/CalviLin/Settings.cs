@@ -74,7 +74,7 @@ namespace CalviLin
 				soundEnabled = value;
 
 				// Listeners are notified before the value is persisted.
-				MessageKit<bool>.post(MessageType.SoundEnabledCanged, soundEnabled);
+				MessageKit<bool>.post(MessageType.SoundEnabledChanged, soundEnabled);
 					
 				PlayerPrefs.SetInt(SOUND_ENABLED, soundEnabled ? 1 : 0);
 				PlayerPrefs.Save();
@@ -88,7 +88,7 @@ namespace CalviLin
 			{
 				musicEnabled = value;
 
-				MessageKit<bool>.post(MessageType.MusicEnabledCanged, musicEnabled);
+				MessageKit<bool>.post(MessageType.MusicEnabledChanged, musicEnabled);
 				
 				PlayerPrefs.SetInt(MUSIC_ENABLED, musicEnabled ? 1 : 0);
 				PlayerPrefs.Save();
@@ -133,19 +133,19 @@ namespace CalviLin
 		}
 
 		[ContextMenu("Select Sarna")]
-		public void SelctSarna()
+		public void SelectSarna()
 		{
 			SelectedCharacter = 0;
 		}
 		
 		[ContextMenu("Select Kruk")]
-		public void SelctKruk()
+		public void SelectKruk()
 		{
 			SelectedCharacter = 1;
 		}
 		
 		[ContextMenu("Select Tur")]
-		public void SelctTur()
+		public void SelectTur()
 		{
 			SelectedCharacter = 2;
 		}

@@ -107,13 +107,13 @@ namespace Tests
 			profile.AddFlowers(1);
 			Assert.True(profile.BuyCharacter(2));
 			Assert.Equal(0, profile.Flowers);
-			Assert.True(profile.GetCharacter(2).Available && data.AvailableCharactes[2]);
+			Assert.True(profile.GetCharacter(2).Available && data.AvailableCharacters[2]);
 			Assert.False(profile.BuyCharacter(2));
 
 			Assert.False(profile.SellCharacter(1) || profile.SellCharacter(-1));
 			Assert.True(profile.SellCharacter(2));
 			Assert.Equal(150, profile.Flowers);
-			Assert.False(profile.GetCharacter(2).Available || data.AvailableCharactes[2]);
+			Assert.False(profile.GetCharacter(2).Available || data.AvailableCharacters[2]);
 		}
 
 		private static string CloudFile() => Directory.GetFiles(Application.persistentDataPath, "savedgame-*.bin").SingleOrDefault();

@@ -12,7 +12,7 @@ namespace Tests
 		{
 			var settings = new GameObject("settings").AddComponent<Settings>();
 			bool? sound = null;
-			MessageKit<bool>.addObserver(MessageType.SoundEnabledCanged, on => sound = on);
+			MessageKit<bool>.addObserver(MessageType.SoundEnabledChanged, on => sound = on);
 			settings.ToggleSound();
 			Assert.False(sound);
 		}
