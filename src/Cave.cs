@@ -41,13 +41,13 @@ public class Cave : MonoBehaviour
 		//get references
 		debris = debrisOutline.GetComponentsInChildren<CaveDebris>();
 		//set colors
-		SetRandomDebrisIntensity();
+		SetDebrisIntensity();
 	}
 
 	/// <summary>
 	/// Sets color intensity of each debris according to its angle from the outline
 	/// </summary>
-	private void SetRandomDebrisIntensity ()
+	private void SetDebrisIntensity ()
 	{
 		// Light comes from the lower left; debris facing that way gets the highest intensity.
 		Vector2 lightDirection = new Vector2 (-1f, -1f);

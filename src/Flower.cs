@@ -26,7 +26,7 @@ public class Flower : MonoBehaviour, ICollectable, IResetable
 	private Collider2D coll2D;
 	private Renderer[] renderers;
 	private PlayerDetector detector;
-	private PooledPartitionSystem collectionEffect;
+	private PooledParticleSystem collectionEffect;
 	private Tweener tween;
 	private Vector3 openScale;
 	private bool bloomed;

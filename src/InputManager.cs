@@ -326,14 +326,14 @@ public class InputManager : MonoBehaviour
 
         // Viewport center of the rectangle, e.g. left .1 and right .5 give x (1 - .5 - .1) * .5 +
         // .1 = .3.
-        Vector2 fullLeftContainer = new Vector2((1f - leftExcludedArea.right - leftExcludedArea.left) * .5f + leftExcludedArea.left, (1f - leftExcludedArea.top - leftExcludedArea.bottom) * .5f + leftExcludedArea.bottom);
-        Vector3 leftCenter = new Vector3((fullLeftContainer.x - .5f) * width, (fullLeftContainer.y - .5f) * height, 5);
+        Vector2 leftViewportCenter = new Vector2((1f - leftExcludedArea.right - leftExcludedArea.left) * .5f + leftExcludedArea.left, (1f - leftExcludedArea.top - leftExcludedArea.bottom) * .5f + leftExcludedArea.bottom);
+        Vector3 leftCenter = new Vector3((leftViewportCenter.x - .5f) * width, (leftViewportCenter.y - .5f) * height, 5);
         Vector3 leftSize = new Vector3((1f - leftExcludedArea.right - leftExcludedArea.left) * width, (1f - leftExcludedArea.top - leftExcludedArea.bottom) * height, 1);
         Gizmos.color = Color.green.SetA(.5f);
         Gizmos.DrawCube(leftCenter + cam.transform.position, leftSize);
 
-        Vector2 fullRightContainer = new Vector2((1f - rightExcludedArea.right - rightExcludedArea.left) * .5f + rightExcludedArea.left, (1f - rightExcludedArea.top - rightExcludedArea.bottom) * .5f + rightExcludedArea.bottom);
-        Vector3 rightCenter = new Vector3((fullRightContainer.x - .5f) * width, (fullRightContainer.y - .5f) * height, 5);
+        Vector2 rightViewportCenter = new Vector2((1f - rightExcludedArea.right - rightExcludedArea.left) * .5f + rightExcludedArea.left, (1f - rightExcludedArea.top - rightExcludedArea.bottom) * .5f + rightExcludedArea.bottom);
+        Vector3 rightCenter = new Vector3((rightViewportCenter.x - .5f) * width, (rightViewportCenter.y - .5f) * height, 5);
         Vector3 rightSize = new Vector3((1f - rightExcludedArea.right - rightExcludedArea.left) * width, (1f - rightExcludedArea.top - rightExcludedArea.bottom) * height, 1);
         Gizmos.color = Color.blue.SetA(.5f);
         Gizmos.DrawCube(rightCenter + cam.transform.position, rightSize);

@@ -153,30 +153,30 @@ public class Level : MonoBehaviour
         star.Reset();
     }
 
-    private void CreateStar(Transform transform)
+    private void CreateStar(Transform marker)
     {
         Star star = Game.Factory.StarPool.Obtain();
-        PositionAndActivate(star.gameObject, transform);
+        PositionAndActivate(star.gameObject, marker);
 
         star.Reset();
         createdStars.Add(star);
     }
 
-    private void CreateFlower(Transform transform)
+    private void CreateFlower(Transform marker)
     {
         Flower flower = Game.Factory.FlowerPool.Obtain();
-        PositionAndActivate(flower.gameObject, transform);
+        PositionAndActivate(flower.gameObject, marker);
 
         flower.Reset();
         createdFlowers.Add(flower);
     }
 
-    private void PositionAndActivate(GameObject go, Transform transform)
+    private void PositionAndActivate(GameObject go, Transform marker)
     {
-        go.transform.position = transform.position;
+        go.transform.position = marker.position;
         // Parents under the marker's parent so the item moves with the level when it is mirrored
         // or shifted.
-        go.transform.parent = transform.parent;
+        go.transform.parent = marker.parent;
 
         go.SetActive(true);
     }

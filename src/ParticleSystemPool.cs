@@ -3,9 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Skips particle effects that a user has marked taken.
 /// </summary>
-public class ParticleSystemPool : ObjectPool<PooledPartitionSystem>
+public class ParticleSystemPool : ObjectPool<PooledParticleSystem>
 {
-    protected override bool IsObjectAvailable(PooledPartitionSystem pooledObject)
+    protected override bool IsObjectAvailable(PooledParticleSystem pooledObject)
     {
         return pooledObject.isAvailable;
     }

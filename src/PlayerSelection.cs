@@ -135,11 +135,11 @@ public class PlayerSelection : CurtainMenu
 		characterNameText.text = playerCharacterInfo.name.ToUpper();
 		characterAnimations[selectedCharacter].transform.SetParent(characterContainer, false);
 		characterAnimations[selectedCharacter].SetActive(true);
-		RectTransform component = GetComponent<RectTransform>();
+		RectTransform rectTransform = GetComponent<RectTransform>();
 		currentCharacterImagePosition = characterContainer.anchoredPosition;
 		// The off-screen slot sits one full menu width to the right, for example x 0 plus width
 		// 1080 gives 1080.
-		nextCharacterImagePosition = currentCharacterImagePosition.AddX(component.sizeDelta.x);
+		nextCharacterImagePosition = currentCharacterImagePosition.AddX(rectTransform.sizeDelta.x);
 		backgroundSwitcher.InitBackgroundColor(selectedCharacter);
 	}
 
@@ -205,9 +205,9 @@ public class PlayerSelection : CurtainMenu
 		Direction.Horizontal horizontal = ((index > selectedCharacter) ? Direction.Horizontal.Left : Direction.Horizontal.Right);
 		// Start x for the incoming container: plus width when moving left, minus width when moving
 		// right.
-		float x = Mathf.Abs(nextCharacterImagePosition.x) * ((horizontal == Direction.Horizontal.Left) ? 1f : (-1f));
+		float incomingX = Mathf.Abs(nextCharacterImagePosition.x) * ((horizontal == Direction.Horizontal.Left) ? 1f : (-1f));
 		// End x for the outgoing container, on the opposite side from where the new one entered.
-		float x2 = Mathf.Abs(nextCharacterImagePosition.x) * ((horizontal == Direction.Horizontal.Left) ? (-1f) : 1f);
+		float outgoingX = Mathf.Abs(nextCharacterImagePosition.x) * ((horizontal == Direction.Horizontal.Left) ? (-1f) : 1f);
 		// The index must change before UpdateUI and the reparenting below, which both read it.
 		selectedCharacter = index;
 		PlayerCharacterInfo playerCharacterInfo = Game.Profile.Characters[selectedCharacter];
@@ -219,11 +219,11 @@ public class PlayerSelection : CurtainMenu
 		characterAnimations[selectedCharacter].transform.SetParent(otherCharacterContainer, false);
 		characterAnimations[selectedCharacter].GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
 		characterAnimations[selectedCharacter].SetActive(true);
-		otherCharacterContainer.anchoredPosition = nextCharacterImagePosition.SetX(x);
+		otherCharacterContainer.anchoredPosition = nextCharacterImagePosition.SetX(incomingX);
 		// Only this tween carries the completion callback; it swaps the containers and clears
 		// animating, so both tweens must share animationTime.
 		otherCharacterContainer.DOAnchorPos(currentCharacterImagePosition, animationTime).SetEase(animationEase).OnComplete(CharacterSelectedHandler);
-		characterContainer.DOAnchorPos(nextCharacterImagePosition.SetX(x2), animationTime).SetEase(animationEase);
+		characterContainer.DOAnchorPos(nextCharacterImagePosition.SetX(outgoingX), animationTime).SetEase(animationEase);
 		otherCharacterContainer.gameObject.SetActive(true);
 	}
 

@@ -146,9 +146,9 @@ public class ProfileManager : MonoBehaviour
 		var cloudProfileData = new ProfileData(characters.Count);
 		cloudProfileData.FromJSON(plainText);
 
-		// Despite its name this holds the local games count before the merge, used below to decide
-		// whether the cloud copy is behind.
-		var cloudGamesPlayed = profileData.GamesPlayed;
+		// The local games count before the merge, used below to decide whether the cloud copy is
+		// behind.
+		var localGamesPlayed = profileData.GamesPlayed;
 		
 		// Join combines cloud into local; characters must be re-synced afterwards or the inspector
 		// list keeps stale availability.
@@ -164,7 +164,7 @@ public class ProfileManager : MonoBehaviour
 		// fewer games than local.
 		Save(false);
 
-		if (cloudProfileData.GamesPlayed < cloudGamesPlayed)
+		if (cloudProfileData.GamesPlayed < localGamesPlayed)
 		{
 			SaveToCloud();
 		}

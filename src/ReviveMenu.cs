@@ -43,9 +43,9 @@ public class ReviveMenu : Menu
 	{
 		// Visibility follows the state exactly, and prices are refreshed each time the menu
 		// appears.
-		bool flag = gameState == GameState.Killed;
-		base.gameObject.SetActive(flag);
-		if (flag)
+		bool killed = gameState == GameState.Killed;
+		base.gameObject.SetActive(killed);
+		if (killed)
 		{
 			UpdateUI();
 		}

@@ -14,7 +14,7 @@ public class Star : MonoBehaviour, ICollectable, IAttractable, IResetable
     private Renderer rend;
 
     private RandomOscillationMover mover;
-    private PooledPartitionSystem collectionEffect;
+    private PooledParticleSystem collectionEffect;
 
     public Rigidbody2D Rigidbody2D { get; private set; }
 

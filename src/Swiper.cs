@@ -33,13 +33,13 @@ public class Swiper : MonoBehaviour
 
     private void AddTrigger(EventTriggerType type, UnityEngine.Events.UnityAction<BaseEventData> call)
     {
-        var downTrigger = new EventTrigger.Entry
+        var entry = new EventTrigger.Entry
         {
             eventID = type
         };
 
-        downTrigger.callback.AddListener(call);
-        eventTrigger.triggers.Add(downTrigger);
+        entry.callback.AddListener(call);
+        eventTrigger.triggers.Add(entry);
     }
 
     public void OnPointerDown(BaseEventData data)
@@ -71,16 +71,16 @@ public class Swiper : MonoBehaviour
         {
             return;
         }
-        var normalized = VectorUtils.GetDirection2D(vector);
+        var direction = VectorUtils.GetDirection2D(vector);
         // A vector that maps to no planar direction is dropped; the cast below relies on the two
         // enums sharing values.
-        if (normalized == Direction.PlanarCenter.Center)
+        if (direction == Direction.PlanarCenter.Center)
         {
             return;
         }
         if (SwipedListeners != null)
         {
-            SwipedListeners((Direction.Planar) normalized);
+            SwipedListeners((Direction.Planar) direction);
         }
     }
 

@@ -14,8 +14,8 @@ public class Waterfall : MonoBehaviour
 	[SerializeField, Range(0, 1)]
     private float initDelay = 0.1f;
 
-    private PooledPartitionSystem frontClouds;
-	private PooledPartitionSystem backClouds;
+    private PooledParticleSystem frontClouds;
+	private PooledParticleSystem backClouds;
 
 	private void Start()
 	{

@@ -182,11 +182,11 @@ public class Wind : MonoBehaviour
 		particlesPosition.x = (position == Direction.Horizontal.Right ? -1 : 1) * Mathf.Abs(particlesPosition.x);
 		particles.transform.localPosition = particlesPosition;
 
-		var modulePosition = particles.velocityOverLifetime;
-		var velocity = modulePosition.x;
+		var velocityModule = particles.velocityOverLifetime;
+		var velocity = velocityModule.x;
 		var positionDirection = position == Direction.Horizontal.Right ? 1 : -1;
 		velocity.constantMin = positionDirection * Mathf.Abs(particles.velocityOverLifetime.x.constantMin);
 		velocity.constantMax = positionDirection * Mathf.Abs(particles.velocityOverLifetime.x.constantMax);
-		modulePosition.x = velocity;
+		velocityModule.x = velocity;
 	}
 }

@@ -164,7 +164,7 @@ public static class GamePrefab
 
 	private static ParticleSystemPool ParticlePool(Transform parent, string effect)
 	{
-		PooledPartitionSystem particles = Prefab.Create(effect).AddComponent<PooledPartitionSystem>();
+		PooledParticleSystem particles = Prefab.Create(effect).AddComponent<PooledParticleSystem>();
 		return SceneKit.Add<ParticleSystemPool>(effect + "Pool", parent).Set("prefab", particles);
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Particle effect with an availability flag that users of the pool set and clear.
 /// </summary>
 [RequireComponent(typeof(ParticleSystem))]
-public class PooledPartitionSystem : MonoBehaviour
+public class PooledParticleSystem : MonoBehaviour
 {
     public bool isAvailable = true;
 
