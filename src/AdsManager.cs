@@ -78,9 +78,7 @@ public class AdsManager : MonoBehaviour {
     // ---
 
     void InitAds() {
-        string appId = "unsupported platform";
-        appId = androidAdMobAppId;
-        MobileAds.Initialize(appId);
+        MobileAds.Initialize(androidAdMobAppId);
     }
 
     void InitRewardedAdMob() {
@@ -96,8 +94,7 @@ public class AdsManager : MonoBehaviour {
     // ---
 
     void LoadRewardedAd() {
-        string adUnitId = null;
-        adUnitId = androidAdMobRewardedId;
+        string adUnitId = androidAdMobRewardedId;
 
         if (adUnitId == null) {
             return;
@@ -123,9 +120,7 @@ public class AdsManager : MonoBehaviour {
         }
 
         AdRequest request = new AdRequest.Builder().Build();
-        string adUnitId = null;
-        adUnitId = androidAdMobId;
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(androidAdMobId);
         interstitial.OnAdFailedToLoad += OnAdmobAdFailedToLoad;
         interstitial.OnAdClosed += OnAdmobAdClosed;
         interstitial.LoadAd(request);

@@ -98,9 +98,8 @@ public class CameraKillZone : MonoBehaviour
 	private void OnGameStateChanged (GameState gameState)
 	{
 		//set collider
-		bool value = gameState == GameState.Running || gameState == GameState.Prepared;
 		// The zone only kills while the game is Prepared or Running.
-		coll2D.enabled = value;
+		coll2D.enabled = gameState == GameState.Running || gameState == GameState.Prepared;
 	}
 
 	#endregion

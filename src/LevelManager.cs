@@ -259,7 +259,6 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void RegisterLevel(Level level)
     {
-        float time = Time.time;
         Vector3 newLevelPosition = Vector3.zero;
         if (levels.Count > 0)
         {
@@ -320,7 +319,7 @@ public class LevelManager : MonoBehaviour
             levels[0].OnLevelRemoved();
             levels.RemoveAt(0);
 
-            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(1).buildIndex);
+            SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(ADDITIONAL_SCENES).buildIndex);
         }
     }
 
@@ -333,8 +332,7 @@ public class LevelManager : MonoBehaviour
         // Unloads from the last level scene down so the index stays valid as scenes go.
         for (int i = levels.Count - 1; i >= 0; i--)
         {
-            Scene scene = SceneManager.GetSceneAt(1 + i);
-            yield return SceneManager.UnloadSceneAsync(scene);
+            yield return SceneManager.UnloadSceneAsync(SceneManager.GetSceneAt(ADDITIONAL_SCENES + i));
         }
 
         levels.Clear();

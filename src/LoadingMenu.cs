@@ -30,7 +30,7 @@ public class LoadingMenu : MonoBehaviour
 		// Resets a time scale left at zero by a paused game, which would freeze Time.deltaTime and
 		// the pulse.
 		Time.timeScale = 1;
-		SceneManager.LoadSceneAsync("MainMenuScene");
+		SceneManager.LoadSceneAsync(NavigationManager.MAIN_MENU_SCENE);
 	}
 	
 	private void Update()

@@ -75,9 +75,8 @@ public class PauseMenu : Menu
 		{
 			return;
 		}
-		GameState state = Game.State;
 		// Back presses are ignored unless paused, because this menu keeps listening while hidden.
-		if (state != GameState.Paused)
+		if (Game.State != GameState.Paused)
 		{
 			return;
 		}

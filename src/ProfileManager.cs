@@ -272,9 +272,7 @@ public class ProfileManager : MonoBehaviour
 			{
 				saveEncryptedSave = false;
 
-				var saveFile = PROFILE;
-				
-				PlayerPrefs.SetString(saveFile, encryptedSave);
+				PlayerPrefs.SetString(PROFILE, encryptedSave);
 				PlayerPrefs.Save();
 
 				encryptedSave = null;
@@ -306,7 +304,7 @@ public class ProfileManager : MonoBehaviour
 			isBestFlowers = Game.Round.FlowersCollected > profileData.BestFlowers,
 			flowers = Game.Round.FlowersCollected,
 			characterIndex = Game.Settings.SelectedCharacter,
-			batsEncountered = (int) Game.Round.BatsEncountered,
+			batsEncountered = Game.Round.BatsEncountered,
 			revived = Game.Round.PlayerRevived,
 			magnetUsed = Game.Round.MagnetUsed,
 			powerJumpUsed = Game.Round.PowerJumpUsed,

@@ -55,10 +55,9 @@ public class ReviveMenu : Menu
 	{
 		buyButton.Amount = Game.Economy.RevivePrice.ToString();
 		buyButton.Affordable = Game.Economy.ReviveAffordable;
-		bool showIQ = true;
 		// The video option and its "or" text show only when a rewarded ad is loaded; the spacers
 		// swap to keep the layout balanced.
-		if (Game.Ads.IsRewardedAdReady() && showIQ)
+		if (Game.Ads.IsRewardedAdReady())
 		{
 			videoAdButton.gameObject.SetActive(true);
 			orText.gameObject.SetActive(true);
@@ -80,9 +79,8 @@ public class ReviveMenu : Menu
 		{
 			return;
 		}
-		GameState state = Game.State;
 		// Hidden instances still get input, so back acts only while Killed.
-		if (state != GameState.Killed)
+		if (Game.State != GameState.Killed)
 		{
 			return;
 		}

@@ -83,10 +83,9 @@ public class ShopMenu : CurtainMenu
 			if (items[i].Available)
 			{
 				ShopMenuItem shopMenuItem = UnityEngine.Object.Instantiate(shopMenuItemPrefab, itemsContainer);
-				ShopMenuItem component = shopMenuItem.GetComponent<ShopMenuItem>();
-				component.SetShopItem(items[i]);
-				component.BuyEvent += BuyHandler;
-				shopMenuItems.Add(component);
+				shopMenuItem.SetShopItem(items[i]);
+				shopMenuItem.BuyEvent += BuyHandler;
+				shopMenuItems.Add(shopMenuItem);
 			}
 		}
 	}

@@ -123,9 +123,8 @@ public class Wind : MonoBehaviour
 	public void Reflect()
 	{
 		var areaEffector = GetComponent<AreaEffector2D>();
-		float angle = areaEffector.forceAngle;
 		// Mirrors the direction across the vertical, e.g. 30 degrees becomes 150.
-		areaEffector.forceAngle = 180 - angle;
+		areaEffector.forceAngle = 180 - areaEffector.forceAngle;
 	}
 
 	private void SetForce(float force)
