@@ -163,13 +163,13 @@ public class CameraMovement : MonoBehaviour
 	/// <param name="gameState">Current game state</param>
 	private void OnGameStateChanged (GameState gameState)
 	{
-		bool value = gameState == GameState.Running || gameState == GameState.Prepared;
-		if (value)
+		bool following = gameState == GameState.Running || gameState == GameState.Prepared;
+		if (following)
 			target = Game.Player.Rigidbody2D;
 		// A new round starts with the camera back on the player, which a restart puts below it.
 		if (gameState == GameState.Prepared)
 			rb2D.position = new Vector2(rb2D.position.x, target.position.y - distanceFromBottom + halfHeight);
-		Active = value;
+		Active = following;
 	}
 
 	#endregion
